@@ -116,7 +116,7 @@ namespace RadioTvModel
                     else if (GetVersionApp() > response.Result.DataBase.Version)
                     {
                         MainViewModel.GetInstance().IsUpdateApp = true;
-                        SettingService.TypeApp = SettingService.TypeApp == Types.Local ? Types.Local : Types.Remote;
+                        SettingService.TypeApp = SettingService.TypeApp == Types.Radio ? Types.Radio : Types.TV;
                         SettingService.IsEPG = false;
                     }
 
@@ -169,7 +169,7 @@ namespace RadioTvModel
 
         protected override void OnResume()
         {
-            if (SettingService.TypeApp == Types.Local)
+            if (SettingService.TypeApp == Types.Radio)
             {
                 return;
             }

@@ -51,10 +51,10 @@ namespace RadioTvModel.Services
                     switch (SettingService.TypeApp)
                     {
                         // Combined apps return favourites of both types unfiltered.
-                        case Types.RADIO_TV:
+                        case Types.RadioTV:
                             break;
 
-                        case Types.RADIO:
+                        case Types.Radio:
                             {
                                 radioTvs = radioTvs.Where(x => x.Type == "radio");
                                 break;
@@ -115,13 +115,13 @@ namespace RadioTvModel.Services
 
                     switch (SettingService.TypeApp)
                     {
-                        case Types.RADIO:
+                        case Types.Radio:
                             tvs = connection.Table<RadioTv>().Where(x => x.Status != 0 && x.Type == "radio").ToList();
                             break;
                         case Types.TV:
                             tvs = connection.Table<RadioTv>().Where(x => x.Status != 0 && x.Type == "tv").ToList();
                             break;
-                        // Any mode other than RADIO, including RADIO_TV, lists only tv rows here.
+                        // Any mode other than Radio, including RadioTV, lists only tv rows here.
                         default:
                             tvs = connection.Table<RadioTv>().Where(x => x.Status != 0 && x.Type == "tv").ToList();
                             break;
@@ -153,7 +153,7 @@ namespace RadioTvModel.Services
                     List<RadioTv> tvs;
                     switch (SettingService.TypeApp)
                     {
-                        case Types.RADIO:
+                        case Types.Radio:
                             tvs = connection.Table<RadioTv>().Where(x => x.Status != 0 && x.Type == "radio").ToList();
                             break;
                         case Types.TV:

@@ -12,6 +12,7 @@ using MediaManager.Library;
 
 using RadioTvModel.Models;
 using RadioTvModel.ViewModels;
+using RadioTvModel.Extensions;
 
 namespace RadioTvModel.Services
 {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Xamarin.Forms;
+using Color = Xamarin.Forms.Color;
 
 namespace RadioTvModel.Services
 {

@@ -1,5 +1,5 @@
 using RadioTvModel.Models;
-using RadioTvModel.Resources.Translations;
+using RadioTvModel.Translations;
 
 using System.Collections.Generic;
 using System.Globalization;
@@ -79,7 +79,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                // Options with no entry, such as None, give an empty string.
+                // Options with no entry, such as Default, give an empty string.
                 if (!Translations.ContainsKey(translate))
                 {
                     return string.Empty;
@@ -182,7 +182,7 @@ namespace RadioTvModel.Services
             {
                 translation = Translator(Text);
             }
-            else if (Option != Translate.None)
+            else if (Option != Translate.Default)
             {
                 translation = Translator(Option);
             }

@@ -1137,6 +1137,15 @@ namespace RadioTvModel.Translations {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to News.
+        /// </summary>
+        internal static string Page_Title_News {
+            get {
+                return ResourceManager.GetString("Page_Title_News", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Payment.
         /// </summary>
         internal static string Page_Title_Payment {

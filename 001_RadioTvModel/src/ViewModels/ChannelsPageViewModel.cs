@@ -5,6 +5,7 @@ using System.Linq;
 using RadioTvModel.Models;
 using RadioTvModel.Services;
 using Xamarin.Forms;
+using Color = Xamarin.Forms.Color;
 
 namespace RadioTvModel.ViewModels
 {

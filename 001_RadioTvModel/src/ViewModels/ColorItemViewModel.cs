@@ -1,5 +1,6 @@
 using RadioTvModel.Models;
 using Xamarin.Forms;
+using Color = Xamarin.Forms.Color;
 
 namespace RadioTvModel.ViewModels
 {

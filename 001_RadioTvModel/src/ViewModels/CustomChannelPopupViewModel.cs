@@ -90,7 +90,7 @@ namespace RadioTvModel.ViewModels
                 return new Command(async () =>
                 {
                    
-                    await NavigationService.BackPage(true,true);
+                    await NavigationService.BackPage(false,true);
                 });
             }
         }

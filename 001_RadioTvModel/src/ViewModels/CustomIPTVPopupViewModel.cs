@@ -77,7 +77,7 @@ namespace RadioTvModel.ViewModels
             {
                 return new Command(async () =>
                 {
-                    await NavigationService.NavigatorBackPopup(true);
+                    await NavigationService.BackPage(true);
 
                 });
             }
@@ -112,7 +112,7 @@ namespace RadioTvModel.ViewModels
                 { "playerId", await NotificationService.GetPlayerId()}
             });
             // Popup closes before the list reloads, so the refreshed list shows the saved channel.
-            await NavigationService.NavigatorBackPopup(true);
+            await NavigationService.BackPage(true);
             MainViewModel.GetInstance().IPTVPageViewModel.LoadData();
         }
 

@@ -1,6 +1,7 @@
-namespace RadioTvModel.ViewModels
+namespace RadioTvModel.Extensions
 {
     using System;
+    using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
 
@@ -18,6 +19,20 @@ namespace RadioTvModel.ViewModels
                 coll.Remove(itemToRemove);
             }
             return itemsToRemove.Count;
+        }
+
+        /// <summary>
+        /// Adds the value unless the key is already there, as Dictionary.TryAdd does on newer frameworks.
+        /// </summary>
+        public static bool TryAdd<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue value)
+        {
+            if (dictionary.ContainsKey(key))
+            {
+                return false;
+            }
+
+            dictionary.Add(key, value);
+            return true;
         }
     }
 }

@@ -86,7 +86,7 @@ namespace RadioTvModel.ViewModels
                 {
                     string title = TranslateService.Translator("Dialog_Text_Message14");
                     string nameApp = "Australia TV Online";
-                    string versionApp = App.GetVersionApp();
+                    string versionApp = App.GetVersionApp().ToString();
                     string playerId = await NotificationService.GetPlayerId();
 
                     body = $"- - - {title} - - -\r\n\r\n" +
@@ -269,8 +269,8 @@ namespace RadioTvModel.ViewModels
                     if (await DialogService.ShowConfirmationMessage(
                         title: Services.TranslateService.Translator("Dialog_Title_Update"),
                         message: Services.TranslateService.Translator("Dialog_Text_Message13"),
-                        accept: Services.TranslateService.Translator("Dialog_Text_Install"),
-                        cancel: Services.TranslateService.Translator("Dialog_Text_Later")))
+                        ok: Services.TranslateService.Translator("Dialog_Text_Install"),
+                        no: Services.TranslateService.Translator("Dialog_Text_Later")))
                     {
                         await Launcher.TryOpenAsync(new Uri(RadioTvService.GetUrlStoreApp("com.example.Australia_Tv_Online")));
                     }

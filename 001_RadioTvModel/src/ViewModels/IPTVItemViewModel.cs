@@ -85,7 +85,7 @@ namespace RadioTvModel.ViewModels
             {
                 return "AB";
             }
-            return this.Model.Name.Length == 1 ? this.Model.Name : this.Model.Name[..2].ToUpper();
+            return this.Model.Name.Length == 1 ? this.Model.Name : this.Model.Name.Substring(0, 2).ToUpper();
         }
         #endregion
     }

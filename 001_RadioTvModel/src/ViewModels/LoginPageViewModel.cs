@@ -91,7 +91,7 @@ namespace RadioTvModel.ViewModels
             if (response.Result)
             {
                 SettingService.User.Email = Email;
-                await App.LoadDataApp();
+                await ((App)Application.Current).LoadDataApp();
                 await NavigationService.Navigate(Pages.MainPage);
             }
             else

@@ -208,7 +208,7 @@ namespace RadioTvModel.ViewModels
             {
                 if (!SettingService.IsPro &&                  
                     !string.IsNullOrWhiteSpace(SettingService.BannerId)
-                    && SettingService.TypeAd != TypeAd.None)
+                    && SettingService.TypeAd != TypeAds.None)
                 {
                     return true;
                 }
@@ -221,7 +221,7 @@ namespace RadioTvModel.ViewModels
             {
                 if (!SettingService.IsPro &&
                      !string.IsNullOrWhiteSpace(SettingService.InterstitialId)
-                    && SettingService.TypeAd != TypeAd.None)
+                    && SettingService.TypeAd != TypeAds.None)
                 {
                     return true;
                 }
@@ -234,7 +234,7 @@ namespace RadioTvModel.ViewModels
             {
                 if (!SettingService.IsPro &&
                     !string.IsNullOrWhiteSpace(SettingService.NativeId)
-                    && SettingService.TypeAd != TypeAd.None)
+                    && SettingService.TypeAd != TypeAds.None)
                 {
                     return true;
                 }
@@ -280,7 +280,7 @@ namespace RadioTvModel.ViewModels
         }      
         public async Task CheckCountInterstitial()
         {
-            // Pro users, a blank interstitial id and TypeAd.None all skip the counting entirely.
+            // Pro users, a blank interstitial id and TypeAds.None all skip the counting entirely.
             if (!IsInterstitial)
             {
                 return;

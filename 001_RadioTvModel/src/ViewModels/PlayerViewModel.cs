@@ -281,7 +281,7 @@ namespace RadioTvModel.ViewModels
                 return new Command(async () =>
                 {
 
-                    await NavigationService.BackPage(Force: true, Animated: true);
+                    await NavigationService.BackPage(true, true);
                 }
                 );
             }
@@ -534,9 +534,10 @@ namespace RadioTvModel.ViewModels
                 {
                     string result = await DialogService.ShowPromptMessage(TranslateService.Translator("Dialog_Text_Sleep"), TranslateService.Translator("Dialog_Text_Message131"), null, "", "", Keyboard.Numeric);
 
+                    int minuts;
                     if (string.IsNullOrWhiteSpace(result))
                         return;
-                    else if (!int.TryParse(result, out int minuts) || minuts <= 0)
+                    else if (!int.TryParse(result, out minuts) || minuts <= 0)
                     {
                         await DialogService.ShowMessage(TranslateService.Translator(Translate.Error), TranslateService.Translator("Dialog_Text_Message132"));
                         return;

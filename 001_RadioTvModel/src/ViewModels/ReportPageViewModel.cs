@@ -32,7 +32,7 @@ namespace RadioTvModel.ViewModels
 
         #region Commands
         public ICommand SendReportCommand => new Command(SendReportAction);
-        public ICommand BackCommand => new Command(async () => { await NavigationService.BackPage(hideBarTabbet: true, hideBars: true); });
+        public ICommand BackCommand => new Command(async () => { await NavigationService.BackPage(true, true); });
         #endregion
 
         #region Methods
@@ -70,7 +70,7 @@ namespace RadioTvModel.ViewModels
             };
 
             //Send report to server
-            var response = await ApiService.GeneralPost<StatusReport>(report, url: "InsertReport");
+            var response = await ApiService.GeneralPost<StatusReport>(report, "InsertReport");
             // Transport failure and a server-side rejection produce different messages.
             if (!response.IsSucces)
             {
@@ -86,7 +86,7 @@ namespace RadioTvModel.ViewModels
             }
             
             // Navigates back first, so the thank-you dialog appears on the previous page.
-            await NavigationService.BackPage(hideBarTabbet: true, hideBars: true);
+            await NavigationService.BackPage(true, true);
             await DialogService.ShowMessage(TranslateService.Translator(Translate.Information), TranslateService.Translator("Dialog_Text_Message6") + " 😊");
         }
         #endregion

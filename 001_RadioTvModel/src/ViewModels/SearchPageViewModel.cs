@@ -49,11 +49,11 @@ namespace RadioTvModel.ViewModels
             RadioTvsPageViewModel.isFocusSearch = true;
             if (Type == Types.Radio)
             {
-                await NavigationService.Navigate(Pages.RadiosPage);
+                await NavigationService.Navigate(Pages.RadioTvsPage);
             }
             else if (Type == Types.TV)
             {
-                await NavigationService.Navigate(Pages.TVsPage);
+                await NavigationService.Navigate(Pages.RadioTvsPage);
             }
 
             await MainViewModel.GetInstance().RadioTvsPageViewModel.LoadData(radiosTvs);
@@ -82,7 +82,7 @@ namespace RadioTvModel.ViewModels
                 if (categoryPopular != null)
                 {
                     result.Categories.Remove(categoryPopular);
-                    categoryPopular.Color = ThemeService.GetColor(SettingService.Color).AccentColor;
+                    categoryPopular.Color = ThemeService.GetAccentColor(SettingService.ColorId);
                     categoryPopular.Icon = "icon";
                     result.Categories.Add(categoryPopular);
                 }

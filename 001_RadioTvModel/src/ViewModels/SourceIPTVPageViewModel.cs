@@ -112,7 +112,7 @@ namespace RadioTvModel.ViewModels
             IsLoading = true;
             await Task.Delay(500);
             DataService.UpdateIPTV(IPTV);
-            await NavigationService.BackPage(hideBarTabbet: false, hideBars: true);
+            await NavigationService.BackPage(false, true);
             // Refreshes the list page after navigating back so it shows the saved source.
             MainViewModel.GetInstance().IPTVPageViewModel.LoadData();
         }

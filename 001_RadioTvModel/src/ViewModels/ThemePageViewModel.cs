@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
+using Color = Xamarin.Forms.Color;
 using Xamarin.Forms.Internals;
 
 namespace RadioTvModel.ViewModels

@@ -8,6 +8,7 @@ namespace RadioTvModel.Views
     {
         #region Fields
         bool isLoaded;
+        IndicatorView indicatorView;
         #endregion
 
         #region Constructors
@@ -31,13 +32,12 @@ namespace RadioTvModel.Views
         }
 
         /// <summary>
-        /// Builds the card layout. The factory runs once per card, so each card gets its own views.
-        /// Bindings resolve against that card's item: "Picture" for the image and "Model.Name" for
+        /// Builds the card layout of the random carousel. The template calls it once per card, so each card gets
+        /// its own views. Bindings resolve against that card's item: "Picture" for the image and "Model.Name" for
         /// the caption.
         /// </summary>
-        static DataTemplate CreateItemTemplate()
+        static object CreateRandomRadioTvItem()
         {
-            return new DataTemplate(() =>
             {
                 var grid = new Grid();
 
@@ -68,7 +68,7 @@ namespace RadioTvModel.Views
                 grid.Children.Add(nameLabel);
 
                 return grid;
-            });
+            }
         }
         #endregion
     }

@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using Color = Xamarin.Forms.Color;
 using Xamarin.Forms.Xaml;
 using RadioTvModel.Models;
 using RadioTvModel.ViewModels;
@@ -6,7 +7,6 @@ using System.Runtime.CompilerServices;
 
 namespace RadioTvModel.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HomePage : ContentPage
 	{
 		private static DataTemplate CreateRadioTvItemTemplate()

@@ -6,6 +6,9 @@ using Xamarin.Forms.Xaml;
 
 namespace RadioTvModel.Views
 {
+    // Inside the namespace, so it wins over the CarouselView plug-in's root namespace.
+    using CarouselView = Xamarin.Forms.CarouselView;
+
     public partial class HomePage : ContentPage
     {
         /// <summary>

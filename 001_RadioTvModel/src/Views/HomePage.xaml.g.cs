@@ -11,8 +11,11 @@ namespace RadioTvModel.Views {
     ///     Home page
     /// </summary>
     public partial class HomePage : ContentPage {
-        private sealed partial class p {
-            internal object LoadDataTemplate() {
+        /// <summary>
+        ///     A home row: its title, its stations in a horizontal list and the "see more" button.
+        /// </summary>
+        private static object CreateHomeItem() {
+            {
                 var grid = new Grid
                 {
                     RowDefinitions =
@@ -41,13 +44,7 @@ namespace RadioTvModel.Views {
                 collectionView.SelectionMode = SelectionMode.Single;
                 collectionView.ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal) { ItemSpacing = 20D };
 
-                var itemTemplate = new DataTemplate();
-                ((IDataTemplate)itemTemplate).LoadTemplate = new q
-                {
-                    parentValues = new object[] { itemTemplate, collectionView, grid }.Concat(parentValues).ToArray(),
-                    root = root
-                }.LoadDataTemplate;
-                collectionView.ItemTemplate = itemTemplate;
+                collectionView.ItemTemplate = CreateRadioTvItemTemplate();
 
                 var moreButton = new Button { WidthRequest = 60D };
                 moreButton.SetDynamicResource(VisualElement.BackgroundColorProperty, "AccentColor");

@@ -22,7 +22,7 @@ namespace RadioTvModel.Views
             {
                 isPageLoaded = true;
 
-                (BindingContext as MorePageViewModel).LoadMenu();
+                (BindingContext as MenuPageViewModel).LoadMenu();
             }
         }
     }

@@ -23,7 +23,7 @@ namespace RadioTvModel.Views
 
             carouselView.PositionSelected += (object sender, CarouselView.FormsPlugin.Abstractions.PositionSelectedEventArgs e) =>
             {
-                (BindingContext as RadioViewModel).ChangeIndexCarousel(e.NewValue);
+                (BindingContext as RadioViewModel).IndexRadioTvGroupSelected = e.NewValue;
             };
         }
 

@@ -15,17 +15,17 @@ namespace RadioTvModel.Views
             // the new index into the view model, and a change of selection in the view model
             // scrolls the carousel.
             this.carouselView.SetBinding(CarouselView.PositionProperty, nameof(RadioViewModel.IndexRadioTvGroupSelected), BindingMode.TwoWay);
-            this.carouselView.ItemTemplate = CreateStationTemplate();
+            this.carouselView.ItemTemplate = new DataTemplate(LoadRadioTvItemTemplate);
 
             this.playButton.SetBinding(ImageButton.CommandProperty, nameof(RadioViewModel.PlayCommand));
         }
 
         /// <summary>
-        /// Builds the template that shows the picture of one station in the carousel.
+        /// Builds the view that shows the picture of one station in the carousel; the template calls it once per
+        /// station.
         /// </summary>
-        private static DataTemplate CreateStationTemplate()
+        private static object LoadRadioTvItemTemplate()
         {
-            return new DataTemplate(() =>
             {
                 // AspectFill crops the picture to fill the fixed 250 by 250 square without
                 // distorting it.
@@ -48,7 +48,7 @@ namespace RadioTvModel.Views
                     Padding = new Thickness(20),
                     Content = picture
                 };
-            });
+            }
         }
     }
 }

@@ -15,7 +15,7 @@ namespace RadioTvModel.Views
             InitializeComponent();
             // Tabs are pruned only once, here, so later changes to the settings will not restore
             // or hide tabs.
-            if (SettingService.Category == Category.RadioTV)
+            if (SettingService.Category == TypesCategory.RadioTV)
             {
                 tabBar.Items.Remove(searchPage);
                 if (SettingService.TypeApp == Types.Radio)

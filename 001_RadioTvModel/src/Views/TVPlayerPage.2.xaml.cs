@@ -9,6 +9,12 @@ namespace RadioTvModel.Views
 {
     public partial class TVPlayerPage : ContentPage
     {
+        Grid ScreenPlayer;
+        VideoView videoView;
+        Grid PanelControl;
+        ImageButton ButtonFullScreen;
+        ActivityIndicator activityIndicator;
+
         /// <summary>
         /// Builds the overlay in code; children are added to ScreenPlayer in z-order, so
         /// PanelControl, the ad label and the spinner draw over the video and picture.

@@ -13,7 +13,7 @@ namespace RadioTvModel.Views
     {
         bool _IsVisiblePanel;
         bool isLoaded;
-        static bool isStopped;
+        private static bool isStopped = true;
         private CancellationTokenSource cancellation = new CancellationTokenSource();
         IAdInterstitial adInterstitial;
 

@@ -62,7 +62,7 @@ namespace RadioTvModel.Views
             var vm = BindingContext as RadioTvsPageViewModel;
 
             // Data reloads on every appearance, but only for these two categories.
-            if(SettingService.Category == TypesCategory.Select || SettingService.Category == TypesCategory.Radio)
+            if(SettingService.Category == TypesCategory.None || SettingService.Category == TypesCategory.Radio)
                 await vm.LoadData();
         }
     }

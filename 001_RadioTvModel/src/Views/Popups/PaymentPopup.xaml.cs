@@ -40,7 +40,7 @@ namespace RadioTvModel.Views.Popups
                 // path on another host is ignored.
                 if (Uri.TryCreate(e.Url, UriKind.Absolute, out var url) && IsPaymentSuccessUrl(url))
                 {                    
-                    MainViewModel.GetInstance().MorePageViewModel.PaymentResult();
+                    MainViewModel.GetInstance().MenuPageViewModel.PaymentResult();
                 } 
             }
         }
@@ -58,12 +58,12 @@ namespace RadioTvModel.Views.Popups
             base.OnDisappearing();
             // Cleared on every close, whether by the close button, back navigation or after
             // success, so the page behind never stays stuck loading.
-            MainViewModel.GetInstance().MorePageViewModel.IsLoading = false;
+            MainViewModel.GetInstance().MenuPageViewModel.IsLoading = false;
         }
 
         private async void ImageButton_Clicked(object sender, EventArgs e)
         {
-            await NavigationService.NavigatorBackPopup(true) ;
+            await NavigationService.BackPage(true) ;
         }
     }
 }

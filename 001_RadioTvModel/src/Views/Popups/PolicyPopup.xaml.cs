@@ -76,7 +76,7 @@ namespace RadioTvModel.Views.Popups
                 if (e.Url.Contains("privacy-policy-accepted"))
                 {
                     SettingService.IsAcceptPrivacy = true;
-                    await NavigationService.NavigatorBackPopup(true);
+                    await NavigationService.BackPage(true);
                 }
             }
         }

@@ -8,9 +8,9 @@ using Xamarin.Forms.Xaml;
 namespace RadioTvModel.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SearchPage : ContentPage
+    public partial class CategoryPage : ContentPage
     {
-        public SearchPage()
+        public CategoryPage()
         {
             InitializeComponent();
             
@@ -20,7 +20,7 @@ namespace RadioTvModel.Views
             {
                 if (e.IsFocused)
                 {
-                    (BindingContext as SearchPageViewModel).OpenSearchCommand.Execute(null);
+                    (BindingContext as CategoryPageViewModel).OpenSearchCommand.Execute(null);
                 }
             };
         }
@@ -30,7 +30,7 @@ namespace RadioTvModel.Views
             base.OnAppearing();
             // BindingContext comes from the XAML locator; a different context type makes this cast
             // null and throws.
-            await(BindingContext as SearchPageViewModel).LoadData();
+            await(BindingContext as CategoryPageViewModel).LoadData();
         }
 
     }

@@ -1,17 +1,20 @@
 using RadioTvModel.Models;
 using RadioTvModel.Services;
+using RadioTvModel.Views.Popups;
+using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 
 namespace RadioTvModel.ViewModels
 {
-    public class MorePageViewModel : BaseViewModel
+    public class MenuPageViewModel : BaseViewModel
     {
         #region Constructors
-        public MorePageViewModel() { }
+        public MenuPageViewModel() { }
         #endregion
 
         #region Properties    
@@ -60,13 +63,13 @@ namespace RadioTvModel.ViewModels
         {
             try
             {
-                var answer = await DialogService.ShowConfirationMessage(TranslateService.Translator(Translate.Information),
+                var answer = await DialogService.ShowConfirmationMessage(TranslateService.Translator(Translate.Information),
                         TranslateService.Translator("Dialog_Text_Message129"), TranslateService.Translator("Dialog_Text_Buy"),
                         TranslateService.Translator("Dialog_Text_Later"));
                 if (!answer) return;
 
                 IsLoading = true;
-                await NavigationService.Navigate(Popups.PaymentPopup);
+                await App.Navigator.Navigation.PushPopupAsync(new PaymentPopup());
             }
             catch (Exception ex)
             {
@@ -80,7 +83,7 @@ namespace RadioTvModel.ViewModels
                  new Dictionary<string, string>() { { "playerId", await NotificationService.GetPlayerId() },{ "dataBase", "db_colombiatv" } });
             IsPro = true;
             MainViewModel.GetInstance().AdUpdateStatus();
-            await NavigationService.NavigatorBackPopup(true);
+            await NavigationService.BackPage(true);
             IsLoading = false;
             await DialogService.ShowMessage(TranslateService.Translator(Translate.Information), TranslateService.Translator("Dialog_Text_Message130"));
         }
@@ -92,7 +95,7 @@ namespace RadioTvModel.ViewModels
             MenuItems.Add(new MenuItemViewModel
             {
                 Title = TranslateService.Translator("Page_Title_Home"),
-                Icon = "ic_home",
+                Icon = "\uDB80\uDEDC",
                 Page = Pages.HomePage,
             });
 
@@ -100,16 +103,17 @@ namespace RadioTvModel.ViewModels
             {
                 MenuItems.Add(new MenuItemViewModel
                 {
+                    Id = "tv",
                     Title = TranslateService.Translator(Translate.TV),
-                    Icon = "ic_television",
+                    Icon = "\uDB81\uDD02",
                     Page = SettingService.Category == TypesCategory.TV || SettingService.Category == TypesCategory.RadioTV ?
-                    Pages.SearchPage : Pages.TVsPage
+                    Pages.CategoryPage : Pages.RadioTvsPage
                 });
 
                 MenuItems.Add(new MenuItemViewModel
                 {
                     Title = "IPTV",
-                    Icon = "ic_iptv.png",
+                    Icon = "\uDB81\uDC11",
                     Page = Pages.IPTVPage
                 });
             }
@@ -118,26 +122,42 @@ namespace RadioTvModel.ViewModels
             {
                 MenuItems.Add(new MenuItemViewModel
                 {
+                    Id = "radio",
                     Title = TranslateService.Translator(Translate.Radio),
-                    Icon = "ic_radio",
+                    Icon = "\uDB81\uDC39",
                     Page = SettingService.Category == TypesCategory.Radio || SettingService.Category == TypesCategory.RadioTV ?
-                    Pages.SearchPage : Pages.RadiosPage,
+                    Pages.CategoryPage : Pages.RadioTvsPage,
                 });
             }
 
             MenuItems.Add(new MenuItemViewModel
             {
                 Title = TranslateService.Translator(Translate.Favorite),
-                Icon = "ic_favorite_page.png",
+                Icon = "\uDB80\uDED1",
                 Page = Pages.FavoritePage
             });
 
+            if (SettingService.IsEPG)
+            {
+                MenuItems.Add(new MenuItemViewModel
+                {
+                    Title = "EPG",
+                    Icon = "\uDB83\uDE1D",
+                    Page = Pages.EPGAction
+                });
+            }
 
+            MenuItems.Add(new MenuItemViewModel
+            {
+                Title = TranslateService.Translator("Menu_Item_Notifications"),
+                Icon = "\uDB80\uDC9A",
+                Page = Pages.NotificationsPage
+            });
 
             MenuItems.Add(new MenuItemViewModel
             {
                 Title = TranslateService.Translator("Menu_Item_Theme"),
-                Icon = "ic_theme",
+                Icon = "\uDB80\uDFD8",
                 Page = Pages.ThemePage,
                 IsSetting = true,
             });
@@ -145,7 +165,7 @@ namespace RadioTvModel.ViewModels
             MenuItems.Add(new MenuItemViewModel
             {
                 Title = TranslateService.Translator("Menu_Item_Language"),
-                Icon = "ic_language",
+                Icon = "\uDB81\uDDCA",
                 Page = Pages.LanguagePage,
                 IsSetting = true,
             });
@@ -153,7 +173,7 @@ namespace RadioTvModel.ViewModels
             MenuItems.Add(new MenuItemViewModel
             {
                 Title = TranslateService.Translator("Menu_Item_Share"),
-                Icon = "ic_share",
+                Icon = "\uDB81\uDC97",
                 Page = Pages.ShareAction,
                 IsSetting = true,
             });
@@ -161,7 +181,7 @@ namespace RadioTvModel.ViewModels
             MenuItems.Add(new MenuItemViewModel
             {
                 Title = TranslateService.Translator("Menu_Item_Rate"),
-                Icon = "ic_rate",
+                Icon = "\uDB81\uDCCE",
                 Page = Pages.RateAction,
                 IsSetting = true,
             });
@@ -169,7 +189,7 @@ namespace RadioTvModel.ViewModels
             MenuItems.Add(new MenuItemViewModel
             {
                 Title = TranslateService.Translator("Menu_Item_Contact"),
-                Icon = "ic_email",
+                Icon = "\uDB80\uDDEE",
                 Page = Pages.ContactAction,
                 IsSetting = true,
             });
@@ -177,12 +197,25 @@ namespace RadioTvModel.ViewModels
             MenuItems.Add(new MenuItemViewModel
             {
                 Title = TranslateService.Translator("Menu_Item_Privacy"),
-                Icon = "ic_policy",
-                Page = Pages.PrivacyPage,
+                Icon = "\uDB81\uDC98",
+                Page = Pages.PolicyPage,
                 IsSetting = true,
             });
 
+            CheckNotifications();
             OnPropertyChanged(nameof(MenuItems));
+        }
+
+        /// <summary>
+        /// Shows the count of stored notifications on the notifications entry.
+        /// </summary>
+        public void CheckNotifications()
+        {
+            var item = MenuItems?.FirstOrDefault(x => x.Page == Pages.NotificationsPage);
+            if (item != null)
+            {
+                item.CountNotifications = DataService.GetNotifications()?.Count ?? 0;
+            }
         }
         #endregion
 

@@ -1,18 +1,15 @@
-using Rg.Plugins.Popup.Extensions;
-using Rg.Plugins.Popup.Pages;
-
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace RadioTvModel.Views.Popups
+namespace RadioTvModel.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class CustomIPTVPopup : PopupPage
+    public partial class CustomChannelPage : ContentPage
     {
         /// <summary>
         /// Binding context comes from the Locator resource in XAML, so the constructor sets none.
         /// </summary>
-        public CustomIPTVPopup()
+        public CustomChannelPage()
         {
             InitializeComponent();
         }

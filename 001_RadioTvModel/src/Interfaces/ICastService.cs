@@ -1,0 +1,9 @@
+namespace RadioTvModel.Interfaces
+{
+    /// <summary>
+    /// Casting to another screen; CastButton holds one.
+    /// </summary>
+    public interface ICastService
+    {
+    }
+}

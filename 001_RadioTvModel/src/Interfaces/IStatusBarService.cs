@@ -1,0 +1,9 @@
+namespace RadioTvModel.Interfaces
+{
+    public interface IStatusBarService
+    {
+        void HideStatusBar();
+
+        void ShowStatusBar();
+    }
+}
