@@ -19,16 +19,13 @@ namespace Android.Util
 
 namespace Android.OS
 {
-    public enum BuildVersionCodes
-    {
-        Lollipop = 21, LollipopMr1 = 22, M = 23, N = 24, NMr1 = 25, O = 26, OMr1 = 27, P = 28, Q = 29, R = 30, S = 31
-    }
+    public enum BuildVersionCodes { Lollipop = 21, LollipopMr1, M, N, NMr1, O, OMr1, P, Q, R, S }
 
     public static class Build
     {
         public static class VERSION
         {
-            /// <summary>The API level of the phone; settable so a test can run on an older Android.</summary>
+            // Settable, so a test can run the app on an older Android.
             public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.R;
         }
     }
@@ -53,10 +50,6 @@ namespace Android.Graphics
         {
         }
 
-        public byte A => (byte)(argb >> 24);
-        public byte R => (byte)(argb >> 16);
-        public byte G => (byte)(argb >> 8);
-        public byte B => (byte)argb;
         public static Color Black => new Color(0, 0, 0);
         public static Color Silver => new Color(192, 192, 192);
 
@@ -69,11 +62,7 @@ namespace Android.Graphics
 namespace Android.Content
 {
     [Flags]
-    public enum ActivityFlags
-    {
-        ClearTop = 0x4000000,
-        NewTask = 0x10000000
-    }
+    public enum ActivityFlags { NewTask = 0x10000000 }
 
     public class ActivityNotFoundException : Android.Util.AndroidRuntimeException
     {
@@ -82,7 +71,7 @@ namespace Android.Content
 
     public class Intent
     {
-        /// <summary>The package whose launcher activity this intent starts.</summary>
+        // The package whose launcher activity this intent starts.
         public string Package { get; set; }
         public ActivityFlags Flags { get; private set; }
 
@@ -100,10 +89,9 @@ namespace Android.Content
         private static readonly PackageManager packageManager = new PackageManager();
         private static readonly List<Intent> started = new List<Intent>();
 
-        /// <summary>One package manager for the whole phone; set its InstalledPackages.</summary>
+        // One package manager and one list of started intents for the whole phone.
         public PackageManager PackageManager => packageManager;
 
-        /// <summary>Every intent an activity was started for, oldest first (shared by all contexts).</summary>
         public IReadOnlyList<Intent> StartedIntents
         {
             get { lock (started) return started.ToArray(); }
@@ -115,7 +103,7 @@ namespace Android.Content
             {
                 throw new Android.Util.AndroidRuntimeException("Calling startActivity() from outside of an Activity context requires the FLAG_ACTIVITY_NEW_TASK flag.");
             }
-            if (intent.Package == null || !packageManager.InstalledPackages.Contains(intent.Package))
+            if (!packageManager.InstalledPackages.Contains(intent.Package))
             {
                 throw new ActivityNotFoundException("No Activity found to handle " + intent);
             }
@@ -130,16 +118,10 @@ namespace Android.Content
 
 namespace Android.Content.PM
 {
-    public enum PackageInfoFlags
-    {
-        Activities = 1
-    }
+    public enum PackageInfoFlags { Activities = 1 }
 
     [Flags]
-    public enum ConfigChanges
-    {
-        Locale = 4, KeyboardHidden = 32, Orientation = 128, ScreenLayout = 256, UiMode = 512, ScreenSize = 1024, SmallestScreenSize = 2048
-    }
+    public enum ConfigChanges { Orientation = 128, ScreenLayout = 256, UiMode = 512, ScreenSize = 1024, SmallestScreenSize = 2048 }
 
     public class PackageInfo
     {
@@ -148,7 +130,7 @@ namespace Android.Content.PM
 
     public class PackageManager
     {
-        /// <summary>The packages installed on the phone (empty at first).</summary>
+        // The packages installed on the phone (none at first).
         public List<string> InstalledPackages { get; set; } = new List<string>();
 
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
@@ -175,45 +157,23 @@ namespace Android.Content.PM
 namespace Android.Views
 {
     [Flags]
-    public enum WindowManagerFlags
-    {
-        KeepScreenOn = 0x80,
-        Fullscreen = 0x400,
-        ForceNotFullscreen = 0x800,
-        TranslucentStatus = 0x4000000,
-        TranslucentNavigation = 0x8000000,
-        DrawsSystemBarBackgrounds = unchecked((int)0x80000000)
-    }
+    public enum WindowManagerFlags { KeepScreenOn = 0x80, Fullscreen = 0x400, DrawsSystemBarBackgrounds = unchecked((int)0x80000000) }
 
     [Flags]
     public enum SystemUiFlags
     {
-        Visible = 0,
-        LowProfile = 0x1,
-        HideNavigation = 0x2,
-        Fullscreen = 0x4,
-        LightNavigationBar = 0x10,
-        LayoutStable = 0x100,
-        LayoutHideNavigation = 0x200,
-        LayoutFullscreen = 0x400,
-        Immersive = 0x800,
-        ImmersiveSticky = 0x1000,
-        LightStatusBar = 0x2000
+        Visible = 0, LowProfile = 1, HideNavigation = 2, Fullscreen = 4, LightNavigationBar = 0x10, ImmersiveSticky = 0x1000, LightStatusBar = 0x2000
     }
 
     [Flags]
-    public enum StatusBarVisibility
-    {
-        Visible = 0,
-        Hidden = 1
-    }
+    public enum StatusBarVisibility { Visible = 0, Hidden = 1 }
 
     public class WindowManagerLayoutParams
     {
         public WindowManagerFlags Flags { get; set; }
     }
 
-    /// <summary>The window's root view (Android's View; only the member the app uses).</summary>
+    // The window's root view (an Android View; only the member the app uses).
     public class DecorView
     {
         public StatusBarVisibility SystemUiVisibility { get; set; }
@@ -227,8 +187,6 @@ namespace Android.Views
         public Android.Graphics.Color NavigationBarColor { get; private set; }
 
         public void AddFlags(WindowManagerFlags flags) => Attributes.Flags |= flags;
-
-        public void ClearFlags(WindowManagerFlags flags) => Attributes.Flags &= ~flags;
 
         public void SetStatusBarColor(Android.Graphics.Color color) => StatusBarColor = color;
 
@@ -250,11 +208,10 @@ namespace Android.App
 
     public class Application : Context
     {
-        /// <summary>The application context.</summary>
         public static Context Context { get; } = new Application();
     }
 
-    /// <summary>An activity; Android (here AndroidHost.Phone) drives its lifecycle through the Perform* calls.</summary>
+    // Android (here AndroidHost.Phone) drives the lifecycle through the Perform* calls.
     public class Activity : Context
     {
         public Window Window { get; } = new Window();
@@ -268,7 +225,7 @@ namespace Android.App
 
         internal void PerformCreate(Bundle bundle)
         {
-            Plugin.CurrentActivity.CrossCurrentActivity.Current.Init(this, bundle);
+            Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this;
             OnCreate(bundle);
         }
 
@@ -285,19 +242,15 @@ namespace Plugin.CurrentActivity
     public interface ICurrentActivity
     {
         Activity Activity { get; set; }
-
-        void Init(Activity activity, Bundle bundle);
     }
 
     public static class CrossCurrentActivity
     {
-        public static ICurrentActivity Current { get; } = new CurrentActivityImplementation();
+        public static ICurrentActivity Current { get; } = new CurrentActivity();
 
-        private sealed class CurrentActivityImplementation : ICurrentActivity
+        private sealed class CurrentActivity : ICurrentActivity
         {
             public Activity Activity { get; set; }
-
-            public void Init(Activity activity, Bundle bundle) => Activity = activity;
         }
     }
 }
@@ -308,6 +261,6 @@ namespace Xamarin.Essentials
     {
         public static Activity CurrentActivity => Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity;
 
-        public static void Init(Activity activity, Bundle bundle) => Plugin.CurrentActivity.CrossCurrentActivity.Current.Init(activity, bundle);
+        public static void Init(Activity activity, Bundle bundle) => Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = activity;
     }
 }

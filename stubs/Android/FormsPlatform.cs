@@ -50,7 +50,6 @@ namespace Xamarin.Forms.Platform.Android
         private static int Channel(double value) => (int)Math.Round(Math.Clamp(value, 0, 1) * 255);
     }
 
-    /// <summary>The activity a Forms app derives its MainActivity from.</summary>
     public class FormsAppCompatActivity : global::Android.App.Activity
     {
         private Application application;
@@ -68,22 +67,19 @@ namespace Xamarin.Forms.Platform.Android
             screens = new Screens(application);
         }
 
+        // The first start after OnCreate starts the app; a start after OnRestart resumes it.
         protected override void OnStart()
         {
             base.OnStart();
-            if (application == null)
-            {
-                return;
-            }
             if (started)
             {
-                application.SendResume();
+                application?.SendResume();
             }
             else
             {
-                started = true;
-                application.SendStart();
+                application?.SendStart();
             }
+            started = application != null;
         }
 
         protected override void OnResume()
@@ -102,12 +98,11 @@ namespace Xamarin.Forms.Platform.Android
 
 namespace AndroidHost
 {
-    /// <summary>What the renderers do for pages: which pages are on screen, and their Appearing/Disappearing.</summary>
+    // What the renderers do for pages: which pages are on screen, and their Appearing/Disappearing.
     internal sealed class Screens
     {
         private readonly Application app;
         private readonly HashSet<Page> shown = new HashSet<Page>();
-        private readonly HashSet<Page> hooked = new HashSet<Page>();
         private readonly Dictionary<Page, Page[]> children = new Dictionary<Page, Page[]>();
         private bool live;
 
@@ -125,7 +120,7 @@ namespace AndroidHost
             };
         }
 
-        /// <summary>The activity is in front: its content is attached, so the top page appears.</summary>
+        // The activity is in front: its content is attached, so the top page appears.
         public void Resume()
         {
             live = true;
@@ -155,7 +150,9 @@ namespace AndroidHost
             {
                 if (live && page != null && Mark(page))
                 {
-                    Appear(page);
+                    Visit(page, p => p.SendAppearing());
+                    // Dialogs the pages asked for before they were on screen come now.
+                    Visit(page, p => p.IsPlatformEnabled = true);
                 }
             }
         }
@@ -166,24 +163,14 @@ namespace AndroidHost
             {
                 return false;
             }
-            if (hooked.Add(page))
-            {
-                page.PropertyChanged += (s, e) =>
-                {
-                    if (e.PropertyName == "CurrentPage" || e.PropertyName == "Detail" || e.PropertyName == "Flyout")
-                    {
-                        Sync(page);
-                    }
-                };
-            }
+            page.PropertyChanged -= Changed;
+            page.PropertyChanged += Changed;
             children[page] = Current(page);
             if (!(page is FlyoutPage) && !(page is IPageContainer<Page>))
             {
                 bool menu = page.Parent is FlyoutPage flyout && flyout.Flyout == page;
                 Phone.Write($"screen: {page.GetType().Name} \"{page.Title}\"" + (menu ? " (flyout)" : ""));
             }
-            // Dialogs the page asked for before it was shown come now.
-            page.IsPlatformEnabled = true;
             foreach (var child in children[page])
             {
                 Mark(child);
@@ -191,12 +178,12 @@ namespace AndroidHost
             return true;
         }
 
-        private static void Appear(Page page)
+        private static void Visit(Page page, Action<Page> action)
         {
-            page.SendAppearing();
+            action(page);
             foreach (var child in Current(page))
             {
-                Appear(child);
+                Visit(child, action);
             }
         }
 
@@ -217,22 +204,23 @@ namespace AndroidHost
             }
         }
 
-        private void Sync(Page container)
+        // A shown container changed its current page (a push or pop, a tab, a flyout's detail).
+        private void Changed(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
+            var container = (Page)sender;
             lock (shown)
             {
-                if (!shown.Contains(container))
+                if (!shown.Contains(container) || !new[] { "CurrentPage", "Detail", "Flyout" }.Contains(e.PropertyName))
                 {
                     return;
                 }
-                var before = children[container];
                 var now = Current(container);
-                children[container] = now;
-                foreach (var page in before.Except(now))
+                foreach (var page in children[container].Except(now))
                 {
                     Hide(page);
                 }
-                foreach (var page in now.Except(before))
+                children[container] = now;
+                foreach (var page in now)
                 {
                     Show(page);
                 }
@@ -243,13 +231,12 @@ namespace AndroidHost
     internal sealed class PlatformServices : IPlatformServices
     {
         private static readonly HttpClient http = new HttpClient();
-        private static readonly HashSet<Timer> timers = new HashSet<Timer>();
 
         public bool IsInvokeRequired => false;
         public string RuntimePlatform => Device.Android;
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-        /// <summary>Runs the action at once on the calling thread (there is no UI loop here).</summary>
+        // At once, on the calling thread: there is no UI loop here.
         public void BeginInvokeOnMainThread(Action action) => Phone.Run(action);
 
         public Ticker CreateTicker() => new TimerTicker();
@@ -262,20 +249,8 @@ namespace AndroidHost
 
         public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
         {
-            bool input = typeof(Entry).IsAssignableFrom(targetElementType) || typeof(Editor).IsAssignableFrom(targetElementType);
-            return size switch
-            {
-                NamedSize.Micro => 10,
-                NamedSize.Small => 14,
-                NamedSize.Medium => 17,
-                NamedSize.Large => 22,
-                NamedSize.Body => 16,
-                NamedSize.Caption => 12,
-                NamedSize.Header => 96,
-                NamedSize.Title => 24,
-                NamedSize.Subtitle => 16,
-                _ => input ? 18 : 14
-            };
+            // Default, Micro, Small, Medium, Large, Body, Header, Title, Subtitle, Caption (sp)
+            return new double[] { 14, 10, 14, 17, 22, 16, 96, 24, 16, 12 }[(int)size];
         }
 
         public Color GetNamedColor(string name) => Color.Default;
@@ -286,7 +261,7 @@ namespace AndroidHost
             return response.IsSuccessStatusCode ? await response.Content.ReadAsStreamAsync(cancellationToken) : null;
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage on this phone stand-in");
+        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
 
         public void OpenUriAction(Uri uri) => Phone.Write("open uri: " + uri);
 
@@ -294,36 +269,19 @@ namespace AndroidHost
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
 
-        /// <summary>Calls back after each interval, one call at a time, until the callback returns false.</summary>
-        public void StartTimer(TimeSpan interval, Func<bool> callback)
+        // Calls back after each interval, one call at a time, until the callback returns false.
+        public async void StartTimer(TimeSpan interval, Func<bool> callback)
         {
-            Timer timer = null;
-            timer = new Timer(_ =>
+            for (bool again = true; again;)
             {
-                bool again = false;
+                await Task.Delay(interval).ConfigureAwait(false);
+                again = false;
                 Phone.Run(() => again = callback());
-                lock (timers)
-                {
-                    if (again)
-                    {
-                        timer.Change(interval, Timeout.InfiniteTimeSpan);
-                    }
-                    else
-                    {
-                        timers.Remove(timer);
-                        timer.Dispose();
-                    }
-                }
-            });
-            lock (timers)
-            {
-                timers.Add(timer);
-                timer.Change(interval, Timeout.InfiniteTimeSpan);
             }
         }
     }
 
-    /// <summary>The frame clock animations run on: a tick every 16 ms while any animation runs.</summary>
+    // The frame clock animations run on: a tick every 16 ms while any animation runs.
     internal sealed class TimerTicker : Ticker
     {
         private Timer timer;

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Android.App;
@@ -12,51 +13,74 @@ using Xamarin.Forms.Internals;
 
 namespace AndroidHost
 {
-    public static class Phone
+    public static partial class Phone
     {
         private static readonly object gate = new object();
         private static readonly List<string> lines = new List<string>();
         private static readonly Queue<Action<string>> waiting = new Queue<Action<string>>();
 
-        /// <summary>
-        /// Answers for the next dialogs, oldest first: for an alert "yes"/"no" or a button's text, for an
-        /// action sheet a button's text, for a prompt the text typed (the cancel button's text cancels).
-        /// </summary>
+        // Answers for the next dialogs, oldest first: for an alert "yes"/"no" or a button's text, for an
+        // action sheet a button's text, for a prompt the text typed (the cancel button's text cancels).
         public static ConcurrentQueue<string> Answers { get; } = new ConcurrentQueue<string>();
 
-        /// <summary>When true, a dialog with no queued answer waits for the next Answer() instead of being cancelled.</summary>
+        // When true, a dialog with no queued answer waits for the next Answer() instead of being cancelled.
         public static bool WaitForAnswers { get; set; }
 
-        /// <summary>The activity started last.</summary>
         public static Activity Activity { get; private set; }
 
-        /// <summary>Every line written to stdout, without the "[phone] " prefix.</summary>
+        // Every line written to stdout, without the "[phone] " prefix.
         public static string[] Lines
         {
             get { lock (lines) return lines.ToArray(); }
         }
 
-        /// <summary>Starts the activity marked [Activity(MainLauncher = true)] in the assembly: OnCreate, OnStart, OnResume.</summary>
+        // Starts the activity marked [Activity(MainLauncher = true)]: OnCreate, OnStart, OnResume.
         public static Activity Start(Assembly appAssembly)
         {
-            var type = appAssembly.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract
+            SetSystemLanguage();
+            var type = appAssembly.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t)
                 && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
                 ?? throw new InvalidOperationException("No [Activity(MainLauncher = true)] in " + appAssembly.GetName().Name);
             Activity = (Activity)Activator.CreateInstance(type);
             Activity.PerformCreate(null);
             Activity.PerformStart();
             Activity.PerformResume();
+            if (PrintScreens)
+            {
+                StartPrintingScreens();
+            }
             return Activity;
         }
 
-        /// <summary>The user leaves the app (home key): OnPause, OnStop.</summary>
+        // A phone always has a language: LC_ALL's or LANG's (de_DE.UTF-8 gives de-DE), else en-US.
+        private static void SetSystemLanguage()
+        {
+            if (!CultureInfo.CurrentUICulture.Equals(CultureInfo.InvariantCulture))
+            {
+                return;
+            }
+            var name = (Environment.GetEnvironmentVariable("LC_ALL") ?? Environment.GetEnvironmentVariable("LANG") ?? "")
+                .Split('.', '@')[0].Replace('_', '-');
+            CultureInfo culture;
+            try
+            {
+                culture = name.Length < 2 || name == "POSIX" ? new CultureInfo("en-US") : new CultureInfo(name);
+            }
+            catch (CultureNotFoundException)
+            {
+                culture = new CultureInfo("en-US");
+            }
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
+            CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = culture;
+        }
+
+        // The home key, and coming back to the app.
         public static void Background()
         {
             Activity.PerformPause();
             Activity.PerformStop();
         }
 
-        /// <summary>The user comes back to the app: OnRestart, OnStart, OnResume.</summary>
         public static void Foreground()
         {
             Activity.PerformRestart();
@@ -64,38 +88,31 @@ namespace AndroidHost
             Activity.PerformResume();
         }
 
-        /// <summary>The back key: the top page handles it, else a modal is closed, else the app goes to the background.</summary>
+        // The back key: the top page handles it, else a modal closes, else the app goes to the background.
         public static bool Back()
         {
-            var app = Xamarin.Forms.Application.Current;
-            var modals = app.NavigationProxy.ModalStack;
-            if (modals.Count > 0)
+            var navigation = Xamarin.Forms.Application.Current.NavigationProxy;
+            var top = navigation.ModalStack.LastOrDefault() ?? Xamarin.Forms.Application.Current.MainPage;
+            if (top.SendBackButtonPressed())
             {
-                if (!modals[modals.Count - 1].SendBackButtonPressed())
-                {
-                    app.NavigationProxy.PopModalAsync();
-                }
                 return true;
             }
-            if (app.MainPage.SendBackButtonPressed())
+            if (navigation.ModalStack.Count > 0)
             {
+                navigation.PopModalAsync();
                 return true;
             }
             Background();
             return false;
         }
 
-        /// <summary>Gives the answer to the dialog waiting for one, else queues it for the next dialog.</summary>
+        // Answers the dialog waiting for an answer, else queues the answer for the next dialog.
         public static void Answer(string text)
         {
             Action<string> reply = null;
             lock (gate)
             {
-                if (waiting.Count > 0)
-                {
-                    reply = waiting.Dequeue();
-                }
-                else
+                if (!waiting.TryDequeue(out reply))
                 {
                     Answers.Enqueue(text);
                 }
@@ -103,7 +120,7 @@ namespace AndroidHost
             reply?.Invoke(text);
         }
 
-        /// <summary>No more answers will come: dialogs waiting, and later ones, are cancelled.</summary>
+        // No more answers will come: dialogs waiting, and later ones, are cancelled.
         public static void EndInput()
         {
             Action<string>[] rest;
@@ -128,7 +145,7 @@ namespace AndroidHost
             }
         }
 
-        /// <summary>Runs app code from the phone's side; an exception there is what crashes an app, so it is written.</summary>
+        // Runs app code from the phone's side; what would crash the app is written instead.
         internal static void Run(Action action)
         {
             try
@@ -144,56 +161,42 @@ namespace AndroidHost
         internal static void ListenForDialogs()
         {
             MessagingCenter.Subscribe<Page, AlertArguments>(gate, Page.AlertSignalName, (page, a) =>
-            {
-                Write($"alert: \"{a.Title}\" \"{a.Message}\" [{Join(a.Accept, a.Cancel)}]");
-                Ask(answer =>
-                {
-                    bool accepted = answer != null && a.Accept != null
-                        && new[] { a.Accept, "yes", "y", "ok" }.Any(x => Same(x, answer));
-                    Write("answer: " + (answer == null ? "(cancelled)" : accepted ? a.Accept : a.Cancel));
-                    a.SetResult(accepted);
-                });
-            });
+                Ask($"alert: \"{a.Title}\" \"{a.Message}\"", new[] { a.Accept, a.Cancel },
+                    answer => answer == null ? null : new[] { a.Accept, "yes", "ok" }.Any(x => a.Accept != null && Same(x, answer)) ? a.Accept : a.Cancel,
+                    chosen => a.SetResult(chosen != null && chosen == a.Accept)));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(gate, Page.ActionSheetSignalName, (page, a) =>
             {
-                var buttons = (a.Buttons ?? new string[0]).Append(a.Destruction).Append(a.Cancel).Where(b => b != null).ToArray();
-                Write($"action sheet: \"{a.Title}\" [{Join(buttons)}]");
-                Ask(answer =>
-                {
-                    var button = buttons.FirstOrDefault(b => Same(b, answer));
-                    Write("answer: " + (button ?? "(cancelled)"));
-                    a.SetResult(button);
-                });
+                var buttons = (a.Buttons ?? new string[0]).Append(a.Destruction).Append(a.Cancel).ToArray();
+                Ask($"action sheet: \"{a.Title}\"", buttons, answer => buttons.FirstOrDefault(b => Same(b, answer)), a.SetResult);
             });
             MessagingCenter.Subscribe<Page, PromptArguments>(gate, Page.PromptSignalName, (page, a) =>
-            {
-                Write($"prompt: \"{a.Title}\" \"{a.Message}\" [{Join(a.Accept, a.Cancel)}]");
-                Ask(answer =>
-                {
-                    var text = answer == null || Same(answer, a.Cancel) ? null
-                        : a.MaxLength > 0 && answer.Length > a.MaxLength ? answer.Substring(0, a.MaxLength) : answer;
-                    Write("answer: " + (text == null ? "(cancelled)" : "\"" + text + "\""));
-                    a.SetResult(text);
-                });
-            });
+                Ask($"prompt: \"{a.Title}\" \"{a.Message}\"", new[] { a.Accept, a.Cancel },
+                    answer => answer == null || Same(answer, a.Cancel) ? null : a.MaxLength > 0 && answer.Length > a.MaxLength ? answer.Substring(0, a.MaxLength) : answer,
+                    a.SetResult));
         }
 
-        private static void Ask(Action<string> reply)
+        // Writes the dialog; then, given the next answer (null: none), writes what was chosen and closes it.
+        private static void Ask(string dialog, string[] buttons, Func<string, string> choose, Action<string> close)
         {
-            string answer;
+            Write(dialog + " [" + string.Join(" | ", buttons.Where(b => b != null)) + "]");
+            void reply(string answer)
+            {
+                var chosen = choose(answer);
+                Write("answer: " + (chosen == null ? "(cancelled)" : "\"" + chosen + "\""));
+                close(chosen);
+            }
+            string next;
             lock (gate)
             {
-                if (!Answers.TryDequeue(out answer) && WaitForAnswers)
+                if (!Answers.TryDequeue(out next) && WaitForAnswers)
                 {
                     waiting.Enqueue(reply);
                     return;
                 }
             }
-            reply(answer);
+            reply(next);
         }
 
         private static bool Same(string a, string b) => a != null && b != null && string.Equals(a.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
-
-        private static string Join(params string[] buttons) => string.Join(" | ", buttons.Where(b => b != null));
     }
 }

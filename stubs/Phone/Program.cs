@@ -1,6 +1,7 @@
 // Stands in for the phone's home screen and its user: starts the app's launcher activity the way Android
 // does (OnCreate, OnStart, OnResume), then takes each line of its input as the user's answer to the next
-// dialog (a dialog waits for it), until the input ends; dialogs after that are cancelled.
+// dialog (a dialog waits for it), until the input ends; dialogs after that are cancelled. It writes what
+// the screen shows each time that changes.
 using System;
 using System.Reflection;
 using AndroidHost;
@@ -14,6 +15,7 @@ namespace PhoneLauncher
         {
             var app = Assembly.Load(args.Length > 0 ? args[0] : "RadioTvModel.Droid");
             Phone.WaitForAnswers = true;
+            Phone.PrintScreens = true;
             Phone.Start(app);
             string line;
             while ((line = Console.ReadLine()) != null)

@@ -20,7 +20,7 @@ namespace RadioTvModel.Services
     /// </summary>
     public static class ApiService
     {
-        public static readonly string urlBase = "http://radiotv-api.example";
+        public static readonly string urlBase = Environment.GetEnvironmentVariable("RADIOTV_API_URL") ?? "http://radiotv-api.example";
 
         private static readonly string controller = "/RadioTv/v2";
         private static readonly string resourceUrl = $"{urlBase}/public/resources";

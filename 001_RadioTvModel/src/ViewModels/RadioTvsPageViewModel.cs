@@ -288,7 +288,7 @@ namespace RadioTvModel.ViewModels
             }
             else
             {
-                collection = RadioTvService.RadioTvs[Type].Where(x => x.Type == "tv").ToList();
+                collection = RadioTvService.RadioTvs[Type].Where(x => x.Type == (Type == Types.Radio ? "radio" : "tv")).ToList();
             }
             // After .ToList() the collection is never null, so this early return is never taken.
             if (collection == null)

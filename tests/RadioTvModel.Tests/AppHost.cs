@@ -1,0 +1,135 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using AndroidHost;
+using RadioTvModel.Droid;
+using RadioTvModel.ViewModels;
+using Xamarin.Forms;
+
+namespace RadioTvModel.Tests
+{
+    /// <summary>
+    /// Starts the API stand-in on a free loopback port and the app through its MainActivity on the phone stand-in,
+    /// once for the whole run, as a user starts it.
+    /// </summary>
+    public static class AppHost
+    {
+        static readonly object gate = new object();
+        static Process server;
+
+        public static string ApiUrl { get; private set; }
+
+        public static Android.App.Activity Activity { get; private set; }
+
+        public static MainViewModel Main => MainViewModel.GetInstance();
+
+        public static string RepoRoot
+        {
+            get
+            {
+                var dir = new DirectoryInfo(AppContext.BaseDirectory);
+                while (!File.Exists(Path.Combine(dir.FullName, "RadioTvModel.sln")))
+                {
+                    dir = dir.Parent;
+                }
+                return dir.FullName;
+            }
+        }
+
+        /// <summary>
+        /// The build output of a project of the solution, in the configuration the tests were built in.
+        /// </summary>
+        public static string Output(string project, string file) => Path.Combine(RepoRoot, project, "bin",
+            new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net10.0", file);
+
+        public static void Start()
+        {
+            lock (gate)
+            {
+                if (Activity != null)
+                {
+                    return;
+                }
+
+                ApiUrl = StartServer();
+                Environment.SetEnvironmentVariable("RADIOTV_API_URL", ApiUrl);
+                Activity = Phone.Start(typeof(MainActivity).Assembly);
+                Until(() => Main.Status == StatusApp.Loaded && Main.HomePageViewModel.HomeItems.Any(x => x.RadioTvs?.Count > 0), 30);
+            }
+        }
+
+        static string StartServer()
+        {
+            var url = new TaskCompletionSource<string>();
+            server = Process.Start(new ProcessStartInfo("dotnet", $"\"{Output("stubs/ApiServer", "ApiServer.dll")}\" --urls http://127.0.0.1:0")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false
+            });
+            server.OutputDataReceived += (sender, e) =>
+            {
+                var at = e.Data?.IndexOf("http://") ?? -1;
+                if (at >= 0)
+                {
+                    url.TrySetResult(e.Data.Substring(at).Trim());
+                }
+            };
+            server.BeginOutputReadLine();
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => server.Kill();
+            if (!url.Task.Wait(TimeSpan.FromSeconds(30)))
+            {
+                throw new TimeoutException("the API stand-in did not start");
+            }
+            return url.Task.Result;
+        }
+
+        /// <summary>
+        /// Does what the privacy page's web view does when the user follows its link: it reaches the link's address.
+        /// </summary>
+        public static void AcceptPrivacy()
+        {
+            var page = Top as Views.PolicyPage;
+            if (page == null)
+            {
+                return;
+            }
+
+            var webView = page.FindByName<WebView>("webView");
+            var source = ((UrlWebViewSource)webView.Source).Url;
+            var html = Get(source.Substring(ApiUrl.Length));
+            var link = ApiUrl + System.Text.RegularExpressions.Regex.Match(html, "href=\"([^\"]+)\"").Groups[1].Value;
+            ((IWebViewController)webView).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, webView.Source, link, WebNavigationResult.Success));
+            Until(() => !(Top is Views.PolicyPage));
+        }
+
+        public static void Until(Func<bool> condition, int seconds = 15)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                {
+                    throw new TimeoutException("waited " + seconds + " s in vain");
+                }
+                Thread.Sleep(50);
+            }
+        }
+
+        public static string Get(string path)
+        {
+            using (var client = new HttpClient())
+            {
+                return client.GetStringAsync(ApiUrl + path).Result;
+            }
+        }
+
+        /// <summary>
+        /// The page on top: the top modal page, else the page shown in the detail's navigation stack.
+        /// </summary>
+        public static Page Top => App.Navigator.Navigation.ModalStack.LastOrDefault() ?? App.Navigator.CurrentPage;
+    }
+}
