@@ -88,6 +88,24 @@ namespace RadioTvModel.Tests
         }
 
         /// <summary>
+        /// Brings the started app back to its home page with no dialog answer left over, as a user closing every
+        /// screen would.
+        /// </summary>
+        public static void Home()
+        {
+            Start();
+            AcceptPrivacy();
+            while (Phone.Answers.TryDequeue(out _))
+            {
+            }
+            while (App.Navigator.Navigation.ModalStack.Count > 0)
+            {
+                App.Navigator.Navigation.PopModalAsync(false).Wait();
+            }
+            App.Navigator.PopToRootAsync(false).Wait();
+        }
+
+        /// <summary>
         /// Does what the privacy page's web view does when the user follows its link: it reaches the link's address.
         /// </summary>
         public static void AcceptPrivacy()
