@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using Xamarin.Forms;
@@ -108,7 +110,7 @@ namespace AndroidHost
                     add(picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : null);
                     break;
                 case WebView web:
-                    add(web.Source is UrlWebViewSource url ? "web: " + url.Url : null);
+                    add(web.Source is UrlWebViewSource url ? "web: " + url.Url + Links(url.Url) : null);
                     break;
                 case ItemsView list:
                     var header = list as StructuredItemsView;
@@ -183,6 +185,53 @@ namespace AndroidHost
                 texts.AddRange(new[] { cell.Text, cell.Detail }.Where(t => !string.IsNullOrWhiteSpace(t)));
             }
             Walk(shown is ViewCell viewCell ? viewCell.View : shown, texts);
+        }
+
+        static readonly Dictionary<string, string> links = new Dictionary<string, string>();
+
+        // The links of the page a web view shows, as the user sees them to tap: " [links: /a /b]".
+        static string Links(string url)
+        {
+            lock (links)
+            {
+                if (!links.TryGetValue(url, out var text))
+                {
+                    try
+                    {
+                        using (var client = new HttpClient())
+                        {
+                            var hrefs = Regex.Matches(client.GetStringAsync(url).Result, "href=\"([^\"]*)\"").Select(x => x.Groups[1].Value);
+                            text = hrefs.Any() ? " [links: " + string.Join(" ", hrefs) + "]" : "";
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        text = " [not loaded]";
+                    }
+                    links[url] = text;
+                }
+                return text;
+            }
+        }
+
+        static WebView FindWebView(Element element) => element as WebView ??
+            ((IElementController)element).LogicalChildren.Select(FindWebView).FirstOrDefault(x => x != null);
+
+        // The user taps a link of the web view on top: it goes to that address, relative to the page it shows.
+        public static bool FollowLink(string href)
+        {
+            var navigation = Application.Current.NavigationProxy;
+            var web = FindWebView(navigation.ModalStack.LastOrDefault() ?? Application.Current.MainPage);
+            if (!(web?.Source is UrlWebViewSource source))
+            {
+                return false;
+            }
+            var url = new Uri(new Uri(source.Url), href).ToString();
+            Write("web: " + url);
+            var controller = (IWebViewController)web;
+            controller.SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, url));
+            controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url, WebNavigationResult.Success));
+            return true;
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stands in for the phone's home screen and its user: starts the app's launcher activity the way Android
 // does (OnCreate, OnStart, OnResume), then takes each line of its input as the user's answer to the next
-// dialog (a dialog waits for it), until the input ends; dialogs after that are cancelled. It writes what
+// dialog (a dialog waits for it), or, when it is an address ("/..." or "http..."), as a tap on that link of
+// the web view shown, until the input ends; dialogs after that are cancelled. It writes what
 // the screen shows each time that changes.
 using System;
 using System.Reflection;
@@ -20,7 +21,10 @@ namespace PhoneLauncher
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                Phone.Answer(line);
+                if (!(line.StartsWith("/") || line.StartsWith("http")) || !Phone.FollowLink(line))
+                {
+                    Phone.Answer(line);
+                }
             }
             Phone.EndInput();
             return 0;

@@ -106,21 +106,17 @@ namespace RadioTvModel.Tests
         }
 
         /// <summary>
-        /// Does what the privacy page's web view does when the user follows its link: it reaches the link's address.
+        /// The user taps the link the privacy page shows.
         /// </summary>
         public static void AcceptPrivacy()
         {
-            var page = Top as Views.PolicyPage;
-            if (page == null)
+            if (!(Top is Views.PolicyPage))
             {
                 return;
             }
 
-            var webView = page.FindByName<WebView>("webView");
-            var source = ((UrlWebViewSource)webView.Source).Url;
-            var html = Get(source.Substring(ApiUrl.Length));
-            var link = ApiUrl + System.Text.RegularExpressions.Regex.Match(html, "href=\"([^\"]+)\"").Groups[1].Value;
-            ((IWebViewController)webView).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, webView.Source, link, WebNavigationResult.Success));
+            var shown = Phone.ScreenText().First(x => x.StartsWith("web: "));
+            Phone.FollowLink(System.Text.RegularExpressions.Regex.Match(shown, @"links: ([^\s\]]+)").Groups[1].Value);
             Until(() => !(Top is Views.PolicyPage));
         }
 
