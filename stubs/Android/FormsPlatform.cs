@@ -234,7 +234,7 @@ namespace AndroidHost
 
         public bool IsInvokeRequired => false;
         public string RuntimePlatform => Device.Android;
-        public OSAppTheme RequestedTheme => OSAppTheme.Light;
+        public OSAppTheme RequestedTheme => Phone.Theme;
 
         // At once, on the calling thread: there is no UI loop here.
         public void BeginInvokeOnMainThread(Action action) => Phone.Run(action);

@@ -74,6 +74,19 @@ namespace AndroidHost
             CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = culture;
         }
 
+        private static OSAppTheme theme = OSAppTheme.Light;
+
+        // The phone's light or dark mode; a change reaches the running app as the system's theme change.
+        public static OSAppTheme Theme
+        {
+            get => theme;
+            set
+            {
+                theme = value;
+                Xamarin.Forms.Application.Current?.TriggerThemeChanged(new AppThemeChangedEventArgs(value));
+            }
+        }
+
         // The home key, and coming back to the app.
         public static void Background()
         {

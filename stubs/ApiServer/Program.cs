@@ -143,6 +143,12 @@ api.MapPost("/InsertReport", async (HttpRequest req) =>
 });
 
 app.MapGet("/debug/users", () => Results.Text(Json(new JsonArray(users.Select(u => u.DeepClone()).ToArray())), "application/json"));
+// A test sets the version the server names as the app's current one, as a release on the store would.
+app.MapPut("/debug/version/{version:int}", (int version) =>
+{
+    data["Settings"]["DataBase"]["Version"] = version;
+    return Reply(null);
+});
 app.MapGet("/debug/reports", () => Results.Text(Json(new JsonArray(reports.Select(r => r.DeepClone()).ToArray())), "application/json"));
 
 app.MapGet("/Home/Privacy", (HttpRequest req) => Results.Content(
