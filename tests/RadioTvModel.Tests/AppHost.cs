@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using AndroidHost;
+using Newtonsoft.Json;
 using RadioTvModel.Droid;
 using RadioTvModel.ViewModels;
 using Xamarin.Forms;
@@ -19,9 +22,15 @@ namespace RadioTvModel.Tests
     public static class AppHost
     {
         static readonly object gate = new object();
-        static Process server;
+        static readonly Lazy<string> phonesApi = new Lazy<string>(StartServer);
 
         public static string ApiUrl { get; private set; }
+
+        /// <summary>
+        /// The API stand-in of the second phones RunPhone starts: one of their own, so what they send and are sent
+        /// leaves the app's server as it was.
+        /// </summary>
+        public static string PhonesApiUrl => phonesApi.Value;
 
         public static Android.App.Activity Activity { get; private set; }
 
@@ -65,7 +74,7 @@ namespace RadioTvModel.Tests
         static string StartServer()
         {
             var url = new TaskCompletionSource<string>();
-            server = Process.Start(new ProcessStartInfo("dotnet", $"\"{Output("stubs/ApiServer", "ApiServer.dll")}\" --urls http://127.0.0.1:0")
+            var server = Process.Start(new ProcessStartInfo("dotnet", $"\"{Output("stubs/ApiServer", "ApiServer.dll")}\" --urls http://127.0.0.1:0")
             {
                 RedirectStandardOutput = true,
                 UseShellExecute = false
@@ -118,6 +127,53 @@ namespace RadioTvModel.Tests
             var shown = Phone.ScreenText().First(x => x.StartsWith("web: "));
             Phone.FollowLink(System.Text.RegularExpressions.Regex.Match(shown, @"links: ([^\s\]]+)").Groups[1].Value);
             Until(() => !(Top is Views.PolicyPage));
+        }
+
+        /// <summary>
+        /// Taps the side menu's entry for this page or action.
+        /// </summary>
+        public static void OpenMenu(Services.Pages page) =>
+            Main.MenuPageViewModel.MenuSelected = Main.MenuPageViewModel.MenuItems.First(x => x.Page == page);
+
+        /// <summary>
+        /// Starts the app once more, from the start, on a second phone (the Phone program) whose data folder holds these
+        /// preferences, against the API stand-in at PhonesApiUrl, with these lines typed for its dialogs. It runs until a
+        /// line it writes satisfies done (at most 30 s); gives all it wrote and its preferences then.
+        /// </summary>
+        public static (string Output, Dictionary<string, string> Preferences) RunPhone(Dictionary<string, string> preferences,
+            Func<string, bool> done, params string[] answers)
+        {
+            var data = Directory.CreateTempSubdirectory().FullName;
+            var file = Path.Combine(data, "RadioTvModel", "preferences.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, JsonConvert.SerializeObject(preferences));
+            var start = new ProcessStartInfo("dotnet", $"\"{Output("stubs/Phone", "Phone.dll")}\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false
+            };
+            start.Environment["XDG_DATA_HOME"] = data;
+            start.Environment["RADIOTV_API_URL"] = PhonesApiUrl;
+            var output = new StringBuilder();
+            var finished = new ManualResetEventSlim();
+            using (var phone = Process.Start(start))
+            {
+                phone.OutputDataReceived += (sender, e) =>
+                {
+                    output.AppendLine(e.Data);
+                    if (e.Data != null && done(e.Data))
+                    {
+                        finished.Set();
+                    }
+                };
+                phone.BeginOutputReadLine();
+                answers.ToList().ForEach(phone.StandardInput.WriteLine);
+                finished.Wait(TimeSpan.FromSeconds(30));
+                phone.StandardInput.Close();
+                phone.WaitForExit();
+            }
+            return (output.ToString(), JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file)));
         }
 
         public static void Until(Func<bool> condition, int seconds = 15)

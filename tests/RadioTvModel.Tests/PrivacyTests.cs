@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AndroidHost;
@@ -16,7 +17,10 @@ namespace RadioTvModel.Tests
             AppHost.Start();
             if (SettingService.IsAcceptPrivacy)
             {
-                return;
+                // An earlier test accepted it on the first home load: the menu's privacy entry shows it again.
+                SettingService.IsAcceptPrivacy = false;
+                AppHost.OpenMenu(Pages.PolicyPage);
+                AppHost.Until(() => AppHost.Top is PolicyPage);
             }
 
             var page = Assert.IsType<PolicyPage>(AppHost.Top);
@@ -27,6 +31,19 @@ namespace RadioTvModel.Tests
 
             Assert.True(SettingService.IsAcceptPrivacy);
             Assert.IsNotType<PolicyPage>(AppHost.Top);
+        }
+
+        [Fact]
+        public void ThePrivacyPageOpensOnTheFirstStartOnly()
+        {
+            AppHost.Home();
+            var first = AppHost.RunPhone(new Dictionary<string, string>(), x => x.Contains("/Home/Privacy"));
+            Assert.Contains("screen: PolicyPage", first.Output);
+            Assert.Contains($"shows: web: {AppHost.PhonesApiUrl}/Home/Privacy?language=en", first.Output);
+
+            var later = AppHost.RunPhone(new Dictionary<string, string> { ["IsAcceptPrivacy"] = "True" }, x => x.Contains("Southern News TV"));
+            Assert.Contains("Southern News TV", later.Output);
+            Assert.DoesNotContain("PolicyPage", later.Output);
         }
     }
 }
