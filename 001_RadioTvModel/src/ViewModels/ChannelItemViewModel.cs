@@ -83,7 +83,8 @@ namespace RadioTvModel.ViewModels
                 //simepre esta seleccionado si son iguales y ya esta abierto
                 if (itemSelected != null &&
                    itemSelected.Model.TvId == Model.TvId &&
-                   itemSelected.Model.IPTVId == Model.IPTVId)
+                   itemSelected.Model.IPTVId == Model.IPTVId &&
+                   (!itemSelected.Model.IsCustom || itemSelected.Model.Id == Model.Id))
                 {
                     //en caso de ser iguales navegar directamente
                     await NavigationService.Navigate(Pages.TVPlayerPage);
