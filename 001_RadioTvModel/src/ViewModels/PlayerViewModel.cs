@@ -30,9 +30,9 @@ namespace RadioTvModel.ViewModels
 
         /// <summary>
         /// Guard so that a burst of Failed states shows only one error dialog at a time; it is
-        /// cleared when the dialog closes.
+        /// cleared when the dialog closes. Shared, as every player view model made hears the states.
         /// </summary>
-        private bool IsShowMessageError;
+        private static bool IsShowMessageError;
 
         private RadioTvItemViewModel _radioTv;
         public RadioTvItemViewModel RadioTv
@@ -43,7 +43,7 @@ namespace RadioTvModel.ViewModels
 
         private bool _isPlaying;
         private bool _mutedIcon;
-        private int indexRadioTvGroupSelected;
+        private int indexRadioTvGroupSelected = int.MinValue;
         private ObservableCollection<RadioTvItemViewModel> groupRadioTv;
         private bool isPrevious;
         private bool isNext;
@@ -89,10 +89,11 @@ namespace RadioTvModel.ViewModels
             {
                 //Prevenir out of rang
                 int index = CheckChangeIndex(value);
-                // Index 0 always passes so that re-selecting the first item still reloads it; any
-                // other index only acts when it differs from the current one, which stops Next at
-                // the last item from restarting the same station.
-                if (index == 0 || index != indexRadioTvGroupSelected)
+                // A step back from the first item (a value below 0) reloads it; any other index only
+                // acts when it differs from the current one (the first one set always does), which
+                // stops Next at the last item, and the carousel writing the index back, from
+                // restarting the same station.
+                if (value < 0 || index != indexRadioTvGroupSelected)
                 {
                     SetValue(ref indexRadioTvGroupSelected, index);
                     // This runs after the field is stored, so the Previous and Next flags and
