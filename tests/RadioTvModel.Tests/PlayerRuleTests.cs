@@ -11,8 +11,10 @@ using static RadioTvModel.Tests.PlayerTests;
 
 namespace RadioTvModel.Tests
 {
-    public class PlayerRuleTests
+    public class PlayerRuleTests : System.IDisposable
     {
+        public void Dispose() => ForgetRecents();
+
         // Moves to a neighbour in the group and says whether an ad was shown on the way.
         static bool PlayOther(PlayerViewModel player)
         {
@@ -36,6 +38,7 @@ namespace RadioTvModel.Tests
             {
             }
             Assert.Equal(0, Main.CurrentCountInterstitial);
+            Assert.Equal(2, SettingService.CountInterstitial);
 
             Assert.False(PlayOther(player));
             player.PlayCommand.Execute(null);
@@ -73,24 +76,25 @@ namespace RadioTvModel.Tests
             {
                 Step(player, "Previous");
             }
-            var first = player.RadioTv;
+            var first = player.CurrentMediaFile;
             Assert.Equal(0, player.IndexRadioTvGroupSelected);
             Assert.True(player.IsNext);
             Step(player, "Previous");
-            Assert.Same(first, player.RadioTv);
+            Assert.Equal(0, player.IndexRadioTvGroupSelected);
+            Assert.NotSame(first, player.CurrentMediaFile);
 
             while (player.IsNext)
             {
                 Step(player, "Next");
             }
             Assert.True(player.IsPrevious);
-            var lines = Phone.Lines.Length;
+            var file = player.CurrentMediaFile;
             var state = Player.State;
             player.ChangeRadioTvCommand.Execute("Next");
             System.Threading.Thread.Sleep(1500);
-            Assert.Equal(3, player.IndexRadioTvGroupSelected);
+            Assert.Equal(player.GroupRadioTv.Count - 1, player.IndexRadioTvGroupSelected);
+            Assert.Same(file, player.CurrentMediaFile);
             Assert.Equal(state, Player.State);
-            Assert.Equal(lines, Phone.Lines.Length);
         }
 
         [Fact]

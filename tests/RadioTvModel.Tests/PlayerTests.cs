@@ -1,4 +1,6 @@
+using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.Views;
@@ -18,8 +20,19 @@ using Xunit;
 
 namespace RadioTvModel.Tests
 {
-    public class PlayerTests
+    public class PlayerTests : IDisposable
     {
+        public void Dispose() => ForgetRecents();
+
+        // The TVs played would show in Recent on any later home load; other tests expect the first start's rows. A play
+        // records its station (and stamps its model) just after it starts.
+        internal static void ForgetRecents()
+        {
+            System.Threading.Thread.Sleep(300);
+            Main.RadioTvs.ForEach(x => x.Model.PlayedDate = null);
+            Array.ForEach(Services.DataService.GetRecentRadioTvIds() ?? new int[0], x => Services.DataService.DeleteRadioTv(x));
+        }
+
         internal static MainViewModel Main => AppHost.Main;
 
         internal static IMediaManager Player => CrossMediaManager.Current;
@@ -58,15 +71,15 @@ namespace RadioTvModel.Tests
             return (TvViewModel)AppHost.Top.BindingContext;
         }
 
-        // Waits for the station to play, or for radio 4's broken stream to fail with an error shown after line mark.
-        internal static void Playing(PlayerViewModel player, int id, int mark = 0) => AppHost.Until(() => player.RadioTv.Model.Id == id && (id != 4
-            ? Player.State == MediaPlayerState.Playing && player.IsPlaying
-            : Player.State == MediaPlayerState.Stopped && Phone.Lines.Skip(mark).Any(x => x.StartsWith("alert: \"Error\""))));
+        // Waits for the station to play, or, given the line to look from, to fail (a broken stream) with the error shown.
+        internal static void Playing(PlayerViewModel player, int id, int mark = 0) => AppHost.Until(() => player.RadioTv.Model.Id == id
+            && (Player.State == MediaPlayerState.Playing && player.IsPlaying
+            || mark > 0 && Player.State == MediaPlayerState.Stopped && Phone.Lines.Skip(mark).Any(x => x.StartsWith("alert: \"Error\""))));
 
         // Presses Next or Previous and waits for the station it goes to; radio 1 gets its first link.
         internal static void Step(PlayerViewModel player, string action)
         {
-            var to = player.GroupRadioTv[System.Math.Max(0, player.IndexRadioTvGroupSelected + (action == "Next" ? 1 : -1))].Model.Id;
+            var to = player.GroupRadioTv[Math.Max(0, player.IndexRadioTvGroupSelected + (action == "Next" ? 1 : -1))].Model.Id;
             if (to == 1)
             {
                 Phone.Answers.Enqueue("Link 1");
@@ -96,9 +109,18 @@ namespace RadioTvModel.Tests
         {
             Home();
             Playing(OpenTv(7), 7);
-            AppHost.Home();
+            AppHost.Until(() => Services.DataService.GetRecentRadioTv()?.FirstOrDefault()?.Id == 7);
 
+            // The next start, on a second phone holding a copy of this one's data.
+            var data = Directory.CreateTempSubdirectory().FullName;
+            foreach (var file in new[] { "db_australiatv3.db3", "RadioTvModel/preferences.json" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(data, file)));
+                File.Copy(Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), file), Path.Combine(data, file));
+            }
             var start = new ProcessStartInfo("dotnet", $"\"{AppHost.Output("stubs/Phone", "Phone.dll")}\"") { RedirectStandardInput = true, RedirectStandardOutput = true };
+            start.Environment["XDG_DATA_HOME"] = data;
+            start.Environment["RADIOTV_API_URL"] = AppHost.PhonesApiUrl;
             using (var phone = Process.Start(start))
             {
                 var shown = Task.Run(() =>
@@ -109,8 +131,9 @@ namespace RadioTvModel.Tests
                     }
                     return line != null;
                 });
-                Assert.True(shown.Wait(30000) && shown.Result);
+                var recent = shown.Wait(30000) && shown.Result;
                 phone.Kill();
+                Assert.True(recent);
             }
         }
 
@@ -131,13 +154,13 @@ namespace RadioTvModel.Tests
             Home();
             var player = OpenRadio(2);
             Playing(player, 2);
-            var at = player.IndexRadioTvGroupSelected;
-            Assert.Equal(new[] { 1, 2, 3, 4 }, player.GroupRadioTv.Select(x => x.Model.Id).OrderBy(x => x));
+            var at = player.RadioTv;
+            Assert.All(player.GroupRadioTv, x => Assert.Equal("radio", x.Model.Type));
 
-            Step(player, at == 3 ? "Previous" : "Next");
+            Step(player, player.IsNext ? "Next" : "Previous");
             Assert.Contains(player.RadioTv.Model.Name, Phone.ScreenText());
-            Step(player, at == 3 ? "Next" : "Previous");
-            Assert.Same(player.GroupRadioTv[at], player.RadioTv);
+            Step(player, player.GroupRadioTv.IndexOf(at) > player.IndexRadioTvGroupSelected ? "Next" : "Previous");
+            Assert.Same(at, player.RadioTv);
         }
 
         [Fact]

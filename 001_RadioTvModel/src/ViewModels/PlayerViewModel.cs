@@ -89,11 +89,11 @@ namespace RadioTvModel.ViewModels
             {
                 //Prevenir out of rang
                 int index = CheckChangeIndex(value);
-                // A step back from the first item (a value below 0) reloads it; any other index only
+                // A step back from the first item (clamped up to it) reloads it; any other index only
                 // acts when it differs from the current one (the first one set always does), which
                 // stops Next at the last item, and the carousel writing the index back, from
                 // restarting the same station.
-                if (value < 0 || index != indexRadioTvGroupSelected)
+                if (value < index || index != indexRadioTvGroupSelected)
                 {
                     SetValue(ref indexRadioTvGroupSelected, index);
                     // This runs after the field is stored, so the Previous and Next flags and
