@@ -159,11 +159,17 @@ namespace AndroidHost
         }
 
         // Runs app code from the phone's side; what would crash the app is written instead.
+        // Work for the main thread: one piece at a time, as on a phone's main thread.
+        static readonly object mainThread = new object();
+
         internal static void Run(Action action)
         {
             try
             {
-                action();
+                lock (mainThread)
+                {
+                    action();
+                }
             }
             catch (Exception e)
             {
