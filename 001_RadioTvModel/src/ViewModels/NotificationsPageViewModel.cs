@@ -39,8 +39,6 @@ namespace RadioTvModel.ViewModels
                 value?.OpenCommand.Execute(null);
             }
         }
-
-        public bool IsEmpty => Notifications == null || Notifications.Count == 0;
         #endregion
 
         #region Commands
@@ -53,7 +51,6 @@ namespace RadioTvModel.ViewModels
             var list = DataService.GetNotifications();
             Notifications = new ObservableCollection<NotificationPageViewModel>(
                 list?.Select(x => new NotificationPageViewModel(x)) ?? Enumerable.Empty<NotificationPageViewModel>());
-            OnPropertyChanged(nameof(IsEmpty));
         }
 
         public void Delete(NotificationPageViewModel notification)
@@ -61,8 +58,7 @@ namespace RadioTvModel.ViewModels
             if (DataService.DeleteNotification(notification.Model.Id))
             {
                 Notifications?.Remove(notification);
-                OnPropertyChanged(nameof(IsEmpty));
-                MainViewModel.GetInstance().MenuPageViewModel.CheckNotifications();
+                    MainViewModel.GetInstance().MenuPageViewModel.CheckNotifications();
             }
         }
         #endregion
