@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Android.App;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -42,9 +43,12 @@ namespace AndroidHost
                 && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
                 ?? throw new InvalidOperationException("No [Activity(MainLauncher = true)] in " + appAssembly.GetName().Name);
             Activity = (Activity)Activator.CreateInstance(type);
-            Activity.PerformCreate(null);
-            Activity.PerformStart();
-            Activity.PerformResume();
+            Run(() =>
+            {
+                Activity.PerformCreate(null);
+                Activity.PerformStart();
+                Activity.PerformResume();
+            });
             if (PrintScreens)
             {
                 StartPrintingScreens();
@@ -88,35 +92,40 @@ namespace AndroidHost
         }
 
         // The home key, and coming back to the app.
-        public static void Background()
+        public static void Background() => Run(() =>
         {
             Activity.PerformPause();
             Activity.PerformStop();
-        }
+        });
 
-        public static void Foreground()
+        public static void Foreground() => Run(() =>
         {
             Activity.PerformRestart();
             Activity.PerformStart();
             Activity.PerformResume();
-        }
+        });
 
         // The back key: the top page handles it, else a modal closes, else the app goes to the background.
         public static bool Back()
         {
-            var navigation = Xamarin.Forms.Application.Current.NavigationProxy;
-            var top = navigation.ModalStack.LastOrDefault() ?? Xamarin.Forms.Application.Current.MainPage;
-            if (top.SendBackButtonPressed())
+            var handled = true;
+            Run(() =>
             {
-                return true;
-            }
-            if (navigation.ModalStack.Count > 0)
-            {
-                navigation.PopModalAsync();
-                return true;
-            }
-            Background();
-            return false;
+                var navigation = Xamarin.Forms.Application.Current.NavigationProxy;
+                var top = navigation.ModalStack.LastOrDefault() ?? Xamarin.Forms.Application.Current.MainPage;
+                if (top.SendBackButtonPressed())
+                {
+                    return;
+                }
+                if (navigation.ModalStack.Count > 0)
+                {
+                    navigation.PopModalAsync();
+                    return;
+                }
+                Background();
+                handled = false;
+            });
+            return handled;
         }
 
         // Answers the dialog waiting for an answer, else queues the answer for the next dialog.
@@ -159,15 +168,19 @@ namespace AndroidHost
         }
 
         // Runs app code from the phone's side; what would crash the app is written instead.
-        // Work for the main thread: one piece at a time, as on a phone's main thread.
+        // Work for the main thread: one piece at a time, as on a phone's main thread, whose
+        // SynchronizationContext is current meanwhile, so the app's awaits come back to the main thread.
         static readonly object mainThread = new object();
+        static readonly SynchronizationContext mainContext = new MainThreadContext();
 
         internal static void Run(Action action)
         {
+            var context = SynchronizationContext.Current;
             try
             {
                 lock (mainThread)
                 {
+                    SynchronizationContext.SetSynchronizationContext(mainContext);
                     action();
                 }
             }
@@ -175,6 +188,16 @@ namespace AndroidHost
             {
                 Write("crash: " + e);
             }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
+        // The main thread's context, as Android's UI thread has: work posted to it runs there later.
+        private sealed class MainThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => ThreadPool.QueueUserWorkItem(_ => Run(() => d(state)));
         }
 
         internal static void ListenForDialogs()

@@ -229,8 +229,11 @@ namespace AndroidHost
             var url = new Uri(new Uri(source.Url), href).ToString();
             Write("web: " + url);
             var controller = (IWebViewController)web;
-            controller.SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, url));
-            controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url, WebNavigationResult.Success));
+            Run(() =>
+            {
+                controller.SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, url));
+                controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url, WebNavigationResult.Success));
+            });
             return true;
         }
     }

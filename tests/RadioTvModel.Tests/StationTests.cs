@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using AndroidHost;
 using Newtonsoft.Json.Linq;
 using RadioTvModel.Models;
@@ -83,17 +84,19 @@ namespace RadioTvModel.Tests
         }
 
         [Fact]
-        public void TheSearchBarAsksTheServerAndClearingItRestoresTheList()
+        public async Task TheSearchBarAsksTheServerAndClearingItRestoresTheList()
         {
             AppHost.Home();
             Main.HomePageViewModel.AllRadioTvsCommand.Execute(null);
             ShownList();
             var list = Main.RadioTvsPageViewModel;
+            var searchBar = AppHost.Top.FindByName<SearchBar>("searchBar");
 
-            list.TextSearch = "sport";
+            // Typed as the phone's SearchBar does: on its main thread, not on the test runner's (which has a context of its own).
+            await Task.Run(() => Device.BeginInvokeOnMainThread(() => searchBar.Text = "sport"));
             AppHost.Until(() => list.RadioTvs.Count == 2 && list.RadioTvs.All(x => x.Model.Name.Contains("Sport")));
 
-            list.TextSearch = "";
+            await Task.Run(() => Device.BeginInvokeOnMainThread(() => searchBar.Text = ""));
             AppHost.Until(() => list.RadioTvs.Count == 4);
         }
 
@@ -132,13 +135,13 @@ namespace RadioTvModel.Tests
         }
 
         [Fact]
-        public void TheCategorySearchOpensTheListWithItsSearchBar()
+        public async Task TheCategorySearchOpensTheListWithItsSearchBar()
         {
             AppHost.Home();
             OpenCategories("tv").OpenSearchCommand.Execute(null);
 
             Assert.All(ShownList(), x => Assert.Equal("tv", x.Model.Type));
-            Main.RadioTvsPageViewModel.TextSearch = "news";
+            await Task.Run(() => Device.BeginInvokeOnMainThread(() => AppHost.Top.FindByName<SearchBar>("searchBar").Text = "news"));
             AppHost.Until(() => Main.RadioTvsPageViewModel.RadioTvs.Select(x => x.Model.Name).SequenceEqual(new[] { "Southern News TV" }));
         }
 
