@@ -98,7 +98,6 @@ namespace RadioTvModel
 
                         SettingService.CountInterstitial = response.Result.Ad.CountInterstitial;
                         SettingService.TypeAd = response.Result.Ad.TypeAd;
-                        SettingService.AppAdId = response.Result.Ad.AppAdId;
                     }
 
                     SettingService.TypeApp = response.Result.DataBase.Type;

@@ -34,6 +34,23 @@ var gate = new SemaphoreSlim(1);
 var mp3 = Enumerable.Range(0, 10 * 417).Select(i => (byte)((i % 417) switch { 0 => 0xFF, 1 => 0xFB, 2 => 0x90, 3 => 0x64, _ => 0 })).ToArray();
 var ts = Enumerable.Range(0, 40 * 188).Select(i => (byte)((i % 188) switch { 0 => 0x47, 1 => 0x1F, 3 => 0x10, _ => 0xFF })).ToArray();
 
+// A test takes the API out of reach (each call's connection is dropped) or makes its answers late.
+var apiDown = false;
+var apiDelay = 0;
+app.Use(async (ctx, next) =>
+{
+    if (ctx.Request.Path.StartsWithSegments("/RadioTv"))
+    {
+        if (apiDown)
+        {
+            ctx.Abort();
+            return;
+        }
+        await Task.Delay(apiDelay);
+    }
+    await next();
+});
+
 // One request at a time (the data is shared); any failure or empty error answer becomes the envelope.
 app.Use(async (ctx, next) =>
 {
@@ -147,6 +164,16 @@ app.MapGet("/debug/users", () => Results.Text(Json(new JsonArray(users.Select(u 
 app.MapPut("/debug/version/{version:int}", (int version) =>
 {
     data["Settings"]["DataBase"]["Version"] = version;
+    return Reply(null);
+});
+app.MapPut("/debug/down/{down:bool}", (bool down) =>
+{
+    apiDown = down;
+    return Reply(null);
+});
+app.MapPut("/debug/delay/{milliseconds:int}", (int milliseconds) =>
+{
+    apiDelay = milliseconds;
     return Reply(null);
 });
 app.MapGet("/debug/reports", () => Results.Text(Json(new JsonArray(reports.Select(r => r.DeepClone()).ToArray())), "application/json"));

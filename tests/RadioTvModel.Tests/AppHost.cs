@@ -197,6 +197,14 @@ namespace RadioTvModel.Tests
             }
         }
 
+        public static void Put(string path)
+        {
+            using (var client = new HttpClient())
+            {
+                client.PutAsync(ApiUrl + path, null).Result.EnsureSuccessStatusCode();
+            }
+        }
+
         /// <summary>
         /// The page on top: the top modal page, else the page shown in the detail's navigation stack.
         /// </summary>

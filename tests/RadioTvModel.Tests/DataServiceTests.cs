@@ -58,6 +58,29 @@ namespace RadioTvModel.Tests
         }
 
         [Fact]
+        public void RecentsFollowTheAppTypeNewestFirstAndACombinedAppHasBoth()
+        {
+            List<int> Recent() => DataService.GetRecentRadioTv().Select(x => x.Id).Where(x => x > 9040 && x < 9050).ToList();
+            DataService.UpdateTuningRadioTv(Station(9041, "radio"));
+            DataService.UpdateTuningRadioTv(Station(9042, "tv"));
+            try
+            {
+                SettingService.TypeApp = Types.Radio;
+                Assert.Equal(new[] { 9041 }, Recent());
+                SettingService.TypeApp = Types.TV;
+                Assert.Equal(new[] { 9042 }, Recent());
+                SettingService.TypeApp = Types.RadioTV;
+                Assert.Equal(new[] { 9042, 9041 }, Recent());
+                Assert.Equal(new[] { 9042, 9041 }, DataService.GetRecentRadioTvIds().Where(x => x > 9040 && x < 9050));
+            }
+            finally
+            {
+                DataService.DeleteRadioTv(9041);
+                DataService.DeleteRadioTv(9042);
+            }
+        }
+
+        [Fact]
         public void TracingCountersAddUpAndReset()
         {
             DataService.UpdateRadioTvTracing(new RadioTvTracing { Id = 9020, Tunings = 1 });

@@ -170,6 +170,25 @@ namespace RadioTvModel.Tests
         }
 
         [Fact]
+        public void ASourceWhoseChannelIsSelectedWithNoPlayerOpenIsDeleted()
+        {
+            OpenIptv();
+            AddSource("Drop Me", TypeIPTV.Local, PlaylistFile());
+            AppHost.Until(() => AppHost.Top is IPTVPage && Iptv.IPTVs.Any(x => x.Model.Name == "Drop Me"));
+            var source = Iptv.IPTVs.First(x => x.Model.Name == "Drop Me");
+            AppHost.Main.CurrentPlayerView?.CloseCommand.Execute(null);
+            Iptv.ChannelSelected = new ChannelItemViewModel(new Channel { IPTVId = source.Model.Id, TvId = "sport1", Name = "Outback Sport" });
+
+            Phone.Answers.Enqueue(Say("Dialog_Text_Delete"));
+            Phone.Answers.Enqueue("yes");
+            source.MenuCommand.Execute(null);
+            AppHost.Until(() => !Screen.Contains("Drop Me"));
+            Assert.Null(Iptv.ChannelSelected);
+            Assert.DoesNotContain(DataService.GetIPTVs(), x => x.Name == "Drop Me");
+            AppHost.Home();
+        }
+
+        [Fact]
         public void OpeningASourceListsItsGroupsWithAllFirstAndAnUnreadableOneGoesBack()
         {
             AppHost.Home();

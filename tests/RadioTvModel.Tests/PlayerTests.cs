@@ -290,6 +290,24 @@ namespace RadioTvModel.Tests
             Assert.False(mini.IsVisible || player.RadioTv.IsSelected);
         }
 
+        static int Handlers(object source, string name) => ((Delegate)source.GetType()
+            .GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(source))?.GetInvocationList().Length ?? 0;
+
+        static int[] SharedHandlers() =>
+            new[] { Handlers(Player, "StateChanged"), Handlers(Player.Volume, "VolumeChanged"), Handlers(CrossDeviceOrientation.Current, "OrientationChanged") };
+
+        [Fact]
+        public void TheNextStationLeavesNoHandlerOfThePlayerOrPageBeforeItOnTheSharedPlayer()
+        {
+            Home();
+            Playing(OpenTv(7), 7);
+            var handlers = SharedHandlers();
+
+            Phone.Back();
+            Playing(OpenTv(8), 8);
+            Assert.Equal(handlers, SharedHandlers());
+        }
+
         [Fact]
         public void AReportIsSentAndThankedAndTheCopyrightChoiceWritesAnEmail()
         {

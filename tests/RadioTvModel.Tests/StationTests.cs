@@ -38,6 +38,22 @@ namespace RadioTvModel.Tests
         }
 
         [Fact]
+        public void TheRandomCarouselTurnsOnceEveryThreeSecondsHoweverOftenTheHomeLoads()
+        {
+            AppHost.Home();
+            for (var load = 0; load < 2; load++)
+            {
+                Main.HomePageViewModel.IsLoaded = false;
+                Main.HomePageViewModel.LoadData().Wait();
+            }
+
+            var turns = 0;
+            Main.HomePageViewModel.PropertyChanged += (sender, e) => turns += e.PropertyName == nameof(HomePageViewModel.IndexRandomCarousel) ? 1 : 0;
+            System.Threading.Thread.Sleep(6500);
+            Assert.InRange(turns, 2, 3);
+        }
+
+        [Fact]
         public void SeeMoreOnARowOpensTheWholeListSortedForThatRow()
         {
             AppHost.Home();
@@ -83,21 +99,70 @@ namespace RadioTvModel.Tests
             }
         }
 
-        [Fact]
-        public async Task TheSearchBarAsksTheServerAndClearingItRestoresTheList()
+        static (RadioTvsPageViewModel List, SearchBar SearchBar) SeeAllWithItsSearchBar()
         {
             AppHost.Home();
             Main.HomePageViewModel.AllRadioTvsCommand.Execute(null);
             ShownList();
-            var list = Main.RadioTvsPageViewModel;
-            var searchBar = AppHost.Top.FindByName<SearchBar>("searchBar");
+            return (Main.RadioTvsPageViewModel, AppHost.Top.FindByName<SearchBar>("searchBar"));
+        }
 
-            // Typed as the phone's SearchBar does: on its main thread, not on the test runner's (which has a context of its own).
-            await Task.Run(() => Device.BeginInvokeOnMainThread(() => searchBar.Text = "sport"));
+        // Typed as the phone's SearchBar does: on its main thread, not on the test runner's (which has a context of its own).
+        static Task Type(SearchBar searchBar, string text) => Task.Run(() => Device.BeginInvokeOnMainThread(() => searchBar.Text = text));
+
+        [Fact]
+        public async Task TheSearchBarAsksTheServerAndClearingItRestoresTheList()
+        {
+            var (list, searchBar) = SeeAllWithItsSearchBar();
+
+            await Type(searchBar, "sport");
             AppHost.Until(() => list.RadioTvs.Count == 2 && list.RadioTvs.All(x => x.Model.Name.Contains("Sport")));
 
-            await Task.Run(() => Device.BeginInvokeOnMainThread(() => searchBar.Text = ""));
+            await Type(searchBar, "");
             AppHost.Until(() => list.RadioTvs.Count == 4);
+        }
+
+        [Fact]
+        public async Task ASearchWhileTheServerIsOutOfReachSaysSoAndTheNextOneFindsAgain()
+        {
+            var (list, searchBar) = SeeAllWithItsSearchBar();
+            var mark = Phone.Lines.Length;
+
+            AppHost.Put("/debug/down/true");
+            try
+            {
+                await Type(searchBar, "sport");
+                AppHost.Until(() => Phone.Lines.Skip(mark).Any(x => x.StartsWith("alert: \"Error\"")) && !list.IsLoading);
+                Assert.Contains("No Server Found", Phone.ScreenText());
+            }
+            finally
+            {
+                AppHost.Put("/debug/down/false");
+            }
+            await Type(searchBar, "news");
+            AppHost.Until(() => list.RadioTvs.Select(x => x.Model.Name).SequenceEqual(new[] { "Southern News TV" }));
+            Assert.DoesNotContain("No Server Found", Phone.ScreenText());
+        }
+
+        [Fact]
+        public async Task ClearingTheSearchWhileItsAnswerIsLateKeepsTheWholeList()
+        {
+            var (list, searchBar) = SeeAllWithItsSearchBar();
+
+            AppHost.Put("/debug/delay/1500");
+            try
+            {
+                await Type(searchBar, "sport");
+                AppHost.Until(() => list.IsLoading && list.RadioTvs.Count == 0);
+                await Type(searchBar, "");
+                AppHost.Until(() => list.RadioTvs.Count == 4);
+                await Task.Delay(2500);
+                Assert.Equal(4, list.RadioTvs.Count);
+            }
+            finally
+            {
+                AppHost.Put("/debug/delay/0");
+            }
         }
 
         static CategoryPageViewModel OpenCategories(string id)
@@ -126,6 +191,33 @@ namespace RadioTvModel.Tests
         }
 
         [Fact]
+        public void CategoriesShownWhileTheServerSeemedAwayAreListedOnceWhenThePageComesBack()
+        {
+            AppHost.Home();
+            OpenCategories("tv");
+            AppHost.Home();
+            Main.IsServerConnected = false;
+            try
+            {
+                var categories = OpenCategories("tv");
+                AppHost.Until(() => !categories.IsLoading);
+                Assert.False(categories.IsLoaded);
+                categories.Categories.First(x => x.Text == "Sport").OpenCategoryCommand.Execute(null);
+                ShownList();
+
+                var loads = 0;
+                categories.PropertyChanged += (sender, e) => loads += e.PropertyName == nameof(CategoryPageViewModel.Categories) ? 1 : 0;
+                Phone.Back();
+                AppHost.Until(() => AppHost.Top is CategoryPage && loads > 0 && !categories.IsLoading);
+                Assert.Equal(new[] { "Kids", "News", "Sport" }, categories.Categories.Select(x => x.Text).OrderBy(x => x));
+            }
+            finally
+            {
+                Main.IsServerConnected = true;
+            }
+        }
+
+        [Fact]
         public void ACategoryListsItsStations()
         {
             AppHost.Home();
@@ -141,7 +233,7 @@ namespace RadioTvModel.Tests
             OpenCategories("tv").OpenSearchCommand.Execute(null);
 
             Assert.All(ShownList(), x => Assert.Equal("tv", x.Model.Type));
-            await Task.Run(() => Device.BeginInvokeOnMainThread(() => AppHost.Top.FindByName<SearchBar>("searchBar").Text = "news"));
+            await Type(AppHost.Top.FindByName<SearchBar>("searchBar"), "news");
             AppHost.Until(() => Main.RadioTvsPageViewModel.RadioTvs.Select(x => x.Model.Name).SequenceEqual(new[] { "Southern News TV" }));
         }
 

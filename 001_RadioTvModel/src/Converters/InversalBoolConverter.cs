@@ -15,7 +15,7 @@ namespace RadioTvModel.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value;
+            return !(bool)value;
         }
 
         /// <summary>

@@ -68,10 +68,10 @@ namespace RadioTvModel.Services
                     // Response shape is returned as is.
                     var response = JsonConvert.DeserializeObject<Response<T>>(await result.Content.ReadAsStringAsync());
 
-                    // A synthetic failure is built only when the status failed and the body did
-                    // not parse. A non-JSON body makes JsonConvert throw instead, which the
-                    // WebException catch does not handle.
-                    if (!result.IsSuccessStatusCode && response is null)
+                    // A synthetic failure is built when the body is empty or null JSON, whatever
+                    // the status. A non-JSON body makes JsonConvert throw instead, which the catch
+                    // does not handle.
+                    if (response is null)
                     {
                         response = new Response<T>
                         {
@@ -87,11 +87,13 @@ namespace RadioTvModel.Services
                     return response;
                 }
             }
-            catch (WebException web)
+            catch (Exception web) when (web is WebException || web is HttpRequestException)
             {
-                // A WebException of any other status still returns a failure but raises no event.
+                // A server out of reach (HttpClient's HttpRequestException, or a WebException of
+                // ConnectFailure) is reported as disconnected; a WebException of any other status
+                // still returns a failure but raises no event.
                 // ServerConnectedEvent must have a subscriber, or this call throws.
-                if (web.Status == WebExceptionStatus.ConnectFailure)
+                if (web is HttpRequestException || ((WebException)web).Status == WebExceptionStatus.ConnectFailure)
                     ServerConnectedEvent(false);
                 return new Response<T>
                 {
@@ -117,7 +119,7 @@ namespace RadioTvModel.Services
                     var result = await client.PostAsync(url, stringContent);
                     var response = JsonConvert.DeserializeObject<Response<T>>(await result.Content.ReadAsStringAsync());
 
-                    if (!result.IsSuccessStatusCode && response is null)
+                    if (response is null)
                     {
                         response = new Response<T>
                         {
@@ -126,15 +128,13 @@ namespace RadioTvModel.Services
                         };
                     }
 
-                    // If the request succeeded and the body deserialized to null, response is null
-                    // here and this throws.
                     ServerConnectedEvent(response.IsSucces);
                     return response;
                 }
             }
-            catch (WebException web)
+            catch (Exception web) when (web is WebException || web is HttpRequestException)
             {
-                if (web.Status == WebExceptionStatus.ConnectFailure)
+                if (web is HttpRequestException || ((WebException)web).Status == WebExceptionStatus.ConnectFailure)
                     ServerConnectedEvent(false);
                 return new Response<T>
                 {
@@ -157,7 +157,7 @@ namespace RadioTvModel.Services
                     var result = await client.DeleteAsync(url);
                     var response = JsonConvert.DeserializeObject<Response<T>>(await result.Content.ReadAsStringAsync());
 
-                    if (!result.IsSuccessStatusCode && response is null)
+                    if (response is null)
                     {
                         response = new Response<T>
                         {
@@ -170,9 +170,9 @@ namespace RadioTvModel.Services
                     return response;
                 }
             }
-            catch (WebException web)
+            catch (Exception web) when (web is WebException || web is HttpRequestException)
             {
-                if (web.Status == WebExceptionStatus.ConnectFailure)
+                if (web is HttpRequestException || ((WebException)web).Status == WebExceptionStatus.ConnectFailure)
                     ServerConnectedEvent(false);
                 return new Response<T>
                 {
@@ -198,7 +198,7 @@ namespace RadioTvModel.Services
                     var result = await client.PutAsync(url, stringContent);
                     var response = JsonConvert.DeserializeObject<Response<T>>(await result.Content.ReadAsStringAsync());
 
-                    if (!result.IsSuccessStatusCode && response is null)
+                    if (response is null)
                     {
                         response = new Response<T>
                         {
@@ -210,9 +210,9 @@ namespace RadioTvModel.Services
                     return response;
                 }
             }
-            catch (WebException web)
+            catch (Exception web) when (web is WebException || web is HttpRequestException)
             {
-                if (web.Status == WebExceptionStatus.ConnectFailure)
+                if (web is HttpRequestException || ((WebException)web).Status == WebExceptionStatus.ConnectFailure)
                     ServerConnectedEvent(false);
                 return new Response<T>
                 {

@@ -27,9 +27,10 @@ namespace RadioTvModel.Services
         private static readonly string Directory = System.IO.Path.Combine(Path, NameDB + "3.db3");
 
         /// <summary>
-        /// Shared static field reassigned by every call, so concurrent calls overwrite each other's
-        /// reference; each using block still disposes the connection it created.
+        /// Reassigned by every call; one per thread, so calls on other threads keep their own
+        /// connection, and each using block disposes the connection it created.
         /// </summary>
+        [ThreadStatic]
         private static SQLiteConnection connection;
 
         public static Response GetFavoriteRadioTvs()
@@ -121,9 +122,9 @@ namespace RadioTvModel.Services
                         case Types.TV:
                             tvs = connection.Table<RadioTv>().Where(x => x.Status != 0 && x.Type == "tv").ToList();
                             break;
-                        // Any mode other than Radio, including RadioTV, lists only tv rows here.
+                        // Combined apps list played rows of both types, as favourites do.
                         default:
-                            tvs = connection.Table<RadioTv>().Where(x => x.Status != 0 && x.Type == "tv").ToList();
+                            tvs = connection.Table<RadioTv>().Where(x => x.Status != 0).ToList();
                             break;
                     }
 
@@ -160,7 +161,7 @@ namespace RadioTvModel.Services
                             tvs = connection.Table<RadioTv>().Where(x => x.Status != 0 && x.Type == "tv").ToList();
                             break;
                         default:
-                            tvs = connection.Table<RadioTv>().Where(x => x.Status != 0 && x.Type == "tv").ToList();
+                            tvs = connection.Table<RadioTv>().Where(x => x.Status != 0).ToList();
                             break;
                     }
 

@@ -87,8 +87,8 @@ namespace RadioTvModel.Services
 
 
         /// <summary>
-        /// Maps the current state when polled, unlike the event mapping above: every state except
-        /// Stopped and unknown values maps to Loading, including Playing.
+        /// Maps the current state when polled, as the event mapping above does; unknown values map
+        /// to Stopped.
         /// </summary>
         private Status GetStatusMediaManager()
         {
@@ -108,15 +108,15 @@ namespace RadioTvModel.Services
                     }
                 case MediaPlayerState.Playing:
                     {
-                        return Status.Loading;
+                        return Status.Playing;
                     }
                 case MediaPlayerState.Paused:
                     {
-                        return Status.Loading;
+                        return Status.Paused;
                     }
                 case MediaPlayerState.Failed:
                     {
-                        return Status.Loading;
+                        return Status.Error;
                     }
                 default: return Status.Stopped;
             }
@@ -127,8 +127,7 @@ namespace RadioTvModel.Services
         /// </summary>
         public async Task Play(MediaFile mediaFile)
         {
-            // Because Status never yields Playing, this stop branch does not run with the current
-            // mapping.
+            // A stream still playing is stopped before the new one starts.
             if (this.Status == Status.Playing)
             {
                 await this.Stop();

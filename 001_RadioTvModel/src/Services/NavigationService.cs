@@ -134,10 +134,14 @@ namespace RadioTvModel.Services
         }
 
         /// <summary>
-        /// Off Android the store URL is empty, so new Uri throws; as async void, that exception is
-        /// not seen by Navigate.
+        /// Off Android the store URL is empty and there is no store page to open.
         /// </summary>
-        static async void RateApp() => await Launcher.TryOpenAsync(new Uri(RadioTvService.GetUrlStoreApp("com.galrira.Australia_Tv_Online")));
+        static async void RateApp()
+        {
+            string url = RadioTvService.GetUrlStoreApp("com.galrira.Australia_Tv_Online");
+            if (!string.IsNullOrEmpty(url))
+                await Launcher.TryOpenAsync(new Uri(url));
+        }
 
         /// <summary>
         /// A page whose type is already on the chosen stack is not pushed again, so repeated taps

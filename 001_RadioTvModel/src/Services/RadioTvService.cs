@@ -79,7 +79,7 @@ namespace RadioTvModel.Services
 
                 // Favourite flags come from the local database, since the server list has no
                 // per-user state.
-                response.Result.RadioTvs.ForEach(x => x.Favorite = DataService.CheckFavoriteRadioTv(x));
+                response.Result.RadioTvs?.ForEach(x => x.Favorite = DataService.CheckFavoriteRadioTv(x));
                 RadioTvs.TryAdd(currentType, response.Result.RadioTvs);
                 response.Result.HomeDatas.ForEach(x => x.RadioTvs.ForEach(rt => rt.Favorite = DataService.CheckFavoriteRadioTv(rt)));
 
@@ -174,7 +174,11 @@ namespace RadioTvModel.Services
                 category.RadioTvs = RadioTvs[type].Where(x => x.Type == typeString).ToList();
                 return category;
             }
-            catch { return null; }
+            catch
+            {
+                await DialogService.ShowMessage(TranslateService.Translator(Translate.Error), TranslateService.Translator("Dialog_Text_Message10"));
+                return null;
+            }
         }
 
         public static async void SelectRadioTv(RadioTvItemViewModel radioTv)
@@ -205,7 +209,6 @@ namespace RadioTvModel.Services
                     // Loading is flagged after navigation returns, so the player page shows it
                     // while the stream starts.
                     MainView.CurrentPlayerView.IsLoading = true;
-                    IsSelecting = false;
                 }
                 if (radioTv.Model.Type == "tv")
                 {
@@ -228,7 +231,6 @@ namespace RadioTvModel.Services
                     // TV keeps the screen awake while playing; radio does not.
                     MainView.CurrentPlayerView.PlayerService.KeepScreenOn = true;
                     MainView.CurrentPlayerView.IsLoading = true;
-                    IsSelecting = false;
                 }
             }
             else
@@ -237,9 +239,9 @@ namespace RadioTvModel.Services
                     await NavigationService.Navigate(Pages.RadioPlayerPage);
                 else if(radioTv.Model.Type == "tv")
                     await NavigationService.Navigate(Pages.TVPlayerPage);
-
-                IsSelecting = false;
             }
+            // Reset for every type, so a channel of another type does not block later taps.
+            IsSelecting = false;
         }
 
         static ObservableCollection<RadioTvItemViewModel> GetGroupRadioTv(Types type)

@@ -81,9 +81,8 @@ namespace RadioTvModel.Services
         public static System.DateTime EPGDownloaded
         {
             // When nothing is stored, the default is computed at each read from the current time
-            // plus the interval squared, e.g. an interval of 1 gives now plus one day and an
-            // interval of 3 gives now plus nine days.
-            get => Preferences.Get(nameof(EPGDownloaded), System.DateTime.Now.AddDays(IntervalEPGDownload * IntervalEPGDownload));
+            // plus the interval, e.g. an interval of 3 gives now plus three days.
+            get => Preferences.Get(nameof(EPGDownloaded), System.DateTime.Now.AddDays(IntervalEPGDownload));
             set => Preferences.Set(nameof(EPGDownloaded), value);
         }
 

@@ -110,6 +110,7 @@ namespace RadioTvModel.ViewModels
                 searchData.Categories.Add(firstCategory);
             }
 
+            Categories.Clear();
             foreach (Category category in searchData.Categories)
             {
                 Categories.Add(new CategoryItemViewModel(category));

@@ -109,7 +109,7 @@ namespace RadioTvModel.ViewModels
                 // Filtering only runs when the text actually changes.
                 if (textSearch != value)
                 {
-                    textSearch = value;
+                    SetValue(ref textSearch, value);
                     Search(value);
                 }
 

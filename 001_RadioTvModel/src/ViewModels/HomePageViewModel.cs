@@ -21,6 +21,7 @@ namespace RadioTvModel.ViewModels
         private ObservableCollection<HomeItemViewModel> homeItems;
         private HomeItemViewModel randomRadioTvs;
         private int indexRandomCarousel;
+        private bool isCarouselStarted;
         #endregion
 
         #region Properties
@@ -257,8 +258,7 @@ namespace RadioTvModel.ViewModels
                 }
                 else
                 {
-                    // A null response reaches the catch block and shows the generic error;
-                    // IsLoading stays true on that path.
+                    // A null response reaches the catch block and shows the generic error.
                     throw new Exception();
                 }
 
@@ -277,24 +277,30 @@ namespace RadioTvModel.ViewModels
                 }
 
                 // Advances the carousel every 3 seconds and wraps to 0 after the last item, e.g.
-                // with 5 items the index goes 0..4 then 0. Returning true keeps the timer running
-                // for the app's lifetime.
-                Device.StartTimer(TimeSpan.FromSeconds(3), () =>
+                // with 5 items the index goes 0..4 then 0, and stays at 0 while a later load has
+                // not filled the carousel yet. Returning true keeps the timer running for the
+                // app's lifetime, so a later load does not start another one.
+                if (!this.isCarouselStarted)
                 {
-                    if (this.RandomRadioTvs.RadioTvs.Count - 1 == this.IndexRandomCarousel)
+                    this.isCarouselStarted = true;
+                    Device.StartTimer(TimeSpan.FromSeconds(3), () =>
                     {
-                        this.IndexRandomCarousel = 0;
-                    }
-                    else
-                    {
-                        this.IndexRandomCarousel++;
-                    }
-                    return true;
-                });
+                        if (this.IndexRandomCarousel >= (this.RandomRadioTvs.RadioTvs?.Count ?? 0) - 1)
+                        {
+                            this.IndexRandomCarousel = 0;
+                        }
+                        else
+                        {
+                            this.IndexRandomCarousel++;
+                        }
+                        return true;
+                    });
+                }
             }
             catch (Exception e)
             {
                 _ = e;
+                this.IsLoading = false;
                 await DialogService.ShowMessage(
                     TranslateService.Translator(Translate.Error),
                     Services.TranslateService.Translator("Dialog_Text_Message10"));

@@ -3,6 +3,7 @@ namespace RadioTvModel.ViewModels
     using RadioTvModel.Models;
     using RadioTvModel.Services;
     using System;
+    using System.Threading.Tasks;
     using System.Windows.Input;
     using Xamarin.Forms;
 
@@ -58,7 +59,7 @@ namespace RadioTvModel.ViewModels
                         var channele = MainViewModel.GetInstance().IPTVPageViewModel.ChannelSelected;
                         if (channele != null && channele.Model.IPTVId == Model.Id)
                         {
-                            await MainViewModel.GetInstance().CurrentPlayerView?.PlayerService.Stop();
+                            await (MainViewModel.GetInstance().CurrentPlayerView?.PlayerService.Stop() ?? Task.CompletedTask);
                             MainViewModel.GetInstance().CurrentPlayerView = null;
                             MainViewModel.GetInstance().UpdateRadioTvSelected(null);
                             MainViewModel.GetInstance().IPTVPageViewModel.ChannelSelected = null;

@@ -109,7 +109,7 @@ namespace RadioTvModel.ViewModels
             if (!response.IsSucces)
             {
                 IsLoading = false;
-                await DialogService.ShowMessage(TranslateService.Translator(TranslateService.Translator(Translate.Error)), TranslateService.Translator("Dialog_Text_Message124"));
+                await DialogService.ShowMessage(TranslateService.Translator(Translate.Error), TranslateService.Translator("Dialog_Text_Message124"));
                 return;
             }
 

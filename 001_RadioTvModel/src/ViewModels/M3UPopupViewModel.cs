@@ -92,7 +92,7 @@ namespace RadioTvModel.ViewModels
                 await NavigationService.BackPage(false);
                 // The IPTV page reloads only after the popup has closed.
                 MainViewModel.GetInstance().IPTVPageViewModel.LoadData();
-                IsLoading = true;
+                IsLoading = false;
             }
             catch (Exception ex)
             {

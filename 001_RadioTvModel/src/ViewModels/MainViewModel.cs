@@ -169,6 +169,11 @@ namespace RadioTvModel.ViewModels
                 {
                     IsCurrentRadioTv = true;
                 }
+                // The player view replaced stops following the shared media manager.
+                if (_currentPlayerView != value)
+                {
+                    _currentPlayerView?.Detach();
+                }
                 SetValue(ref _currentPlayerView, value, nameof(CurrentPlayerView));
             }
         }

@@ -81,7 +81,10 @@ namespace RadioTvModel.ViewModels
                             }
                             catch
                             {
-                                await Launcher.TryOpenAsync(new Uri(RadioTvService.GetUrlStoreApp(namePack)));
+                                // Off Android there is no store page to open.
+                                string url = RadioTvService.GetUrlStoreApp(namePack);
+                                if (!string.IsNullOrEmpty(url))
+                                    await Launcher.TryOpenAsync(new Uri(url));
                             }
 
                    

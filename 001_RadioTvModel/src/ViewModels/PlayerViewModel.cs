@@ -174,8 +174,8 @@ namespace RadioTvModel.ViewModels
 
         #region Constructor
         /// <summary>
-        /// Handlers are attached to the shared media manager each time a player view is created, so
-        /// every created instance keeps receiving state and volume events.
+        /// Handlers are attached to the shared media manager each time a player view is created;
+        /// Detach removes them once MainViewModel no longer holds this view as the current player.
         /// </summary>
         public PlayerViewModel(RadioTvItemViewModel radioTv)
         {
@@ -235,16 +235,15 @@ namespace RadioTvModel.ViewModels
                     IsLoading = false;
 
                     break;
-                // Paused leaves IsPlaying unchanged, so a later Play call still takes the pause
-                // and stop branch if it was true.
+                // Paused clears IsPlaying, so a later Play call starts the stream again.
                 case MediaPlayerState.Paused:
                     //Pause 
-                    IsLoading = false;
+                    IsPlaying = false;
                     IsLoading = false;
 
                     break;
                 case MediaPlayerState.Failed:
-                    IsLoading = false;
+                    IsPlaying = false;
                     IsLoading = false;
                     // The error dialog is queued before the stop; the dialog command waits 500 ms
                     // first, so the stop is not held up by it.
@@ -448,7 +447,7 @@ namespace RadioTvModel.ViewModels
 
         /// <summary>
         /// Keeps the arrows in step with the position. For a group of 5, index 0 gives only Next,
-        /// index 4 only Previous, and 2 both.
+        /// index 4 only Previous, and 2 both; a group of one gives neither.
         /// </summary>
         private void CheckChangeRadioTv(int index)
         {
@@ -456,7 +455,7 @@ namespace RadioTvModel.ViewModels
             if (index == 0)
             {
                 IsPrevious = false;
-                IsNext = true;
+                IsNext = GroupRadioTv.Count > 1;
             }
             else if (index == GroupRadioTv.Count - 1)
             {
@@ -538,7 +537,7 @@ namespace RadioTvModel.ViewModels
                     int minuts;
                     if (string.IsNullOrWhiteSpace(result))
                         return;
-                    else if (!int.TryParse(result, out minuts) || minuts <= 0)
+                    else if (!int.TryParse(result, out minuts) || minuts <= 0 || minuts > int.MaxValue / 60000)
                     {
                         await DialogService.ShowMessage(TranslateService.Translator(Translate.Error), TranslateService.Translator("Dialog_Text_Message132"));
                         return;
@@ -591,7 +590,8 @@ namespace RadioTvModel.ViewModels
 
         /// <summary>
         /// Sleep timer that ends the whole process once after the given minutes. For example 45
-        /// gives 60000 * 45 = 2,700,000 ms. The int product overflows above 35,791 minutes.
+        /// gives 60000 * 45 = 2,700,000 ms. AlarmAction refuses more than 35,791 minutes, where the
+        /// int product would overflow.
         /// </summary>
         private void SetAlarmSleep(int minutes)
         {
@@ -848,6 +848,12 @@ namespace RadioTvModel.ViewModels
 
             await AdService.ShowAd();
             MainViewModel.GetInstance().SetCountInterstitial();
+        }
+
+        public virtual void Detach()
+        {
+            PlayerService.StateChanged -= PlayerService_StateChanged;
+            PlayerService.Volume.VolumeChanged -= Volume_VolumeChanged;
         }
         #endregion
     }

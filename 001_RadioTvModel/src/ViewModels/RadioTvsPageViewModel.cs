@@ -162,8 +162,8 @@ namespace RadioTvModel.ViewModels
             if (String.IsNullOrWhiteSpace(text))
             {
                 IsLoaded = false;
-                // Cancels any pending search so a delayed result cannot replace the restored full
-                // list.
+                // Cancels any pending or running search so a delayed result cannot replace the
+                // restored full list.
                 Interlocked.Exchange(ref throttleCts, new CancellationTokenSource()).Cancel();
                 // Clearing the text restores the complete unfiltered data set.
                 await LoadData(_dataRadioTvs);
@@ -172,19 +172,20 @@ namespace RadioTvModel.ViewModels
             else
             {
                 Interlocked.Exchange(ref throttleCts, new CancellationTokenSource()).Cancel();
+                var token = throttleCts.Token;
                 // OnlyOnRanToCompletion skips the continuation when the delay was cancelled. The
                 // current synchronization context keeps the collection updates on the UI thread.
-                Task.Delay(TimeSpan.FromMilliseconds(800), throttleCts.Token)
+                Task.Delay(TimeSpan.FromMilliseconds(800), token)
                    .ContinueWith(t => 
                    {
-                       LoadSearchRadioTvs(text);
+                       LoadSearchRadioTvs(text, token);
                    },
                    CancellationToken.None,
                    TaskContinuationOptions.OnlyOnRanToCompletion,
                    TaskScheduler.FromCurrentSynchronizationContext());                
             }
         }
-        private async void LoadSearchRadioTvs(string text)
+        private async void LoadSearchRadioTvs(string text, CancellationToken token)
         {
             IsLoading = true;
             this.RadioTvs.Clear();
@@ -200,6 +201,9 @@ namespace RadioTvModel.ViewModels
             param.Add("playerId", await NotificationService.GetPlayerId());
 
             var serach = await ApiService.GeneralGet<List<RadioTv>>(param, "SearchRadiosDB");
+            // A search cancelled while its request ran leaves the list as the newer text made it.
+            if (token.IsCancellationRequested)
+                return;
             // On failure the list stays cleared and an error dialog is shown.
             if (!serach.IsSucces)
             {

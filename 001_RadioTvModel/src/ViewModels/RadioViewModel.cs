@@ -54,9 +54,8 @@ namespace RadioTvModel.ViewModels
                     IsPlaying = false;
                     IsLoading = true;
                     break;
-                // Error only clears IsLoading; IsPlaying keeps its previous value.
                 case Status.Error:
-                    IsLoading = false;
+                    IsPlaying = false;
                     IsLoading = false;
                     break;
                 default:

@@ -87,6 +87,7 @@ namespace RadioTvModel.ViewModels
                     result.Categories.Add(categoryPopular);
                 }
                 
+                Categories.Clear();
                 foreach (var category in result.Categories)
                 {
                     Categories.Add(new CategoryItemViewModel(category));

@@ -90,8 +90,7 @@ namespace RadioTvModel.ViewModels
 
         public TvViewModel(RadioTvItemViewModel radioTv) : base(radioTv)
         {
-            // The handler stays attached to the shared media manager for the life of the process,
-            // because nothing here removes it.
+            // The handler stays attached to the shared media manager until Detach.
             CrossMediaManager.Current.StateChanged += Current_StateChanged;
         }
         #endregion
@@ -221,6 +220,12 @@ namespace RadioTvModel.ViewModels
             CrossDeviceOrientation.Current.UnlockOrientation();
             BackCommand.Execute(null);
             DependencyService.Get<IStatusBarService>().ShowStatusBar();
+        }
+
+        public override void Detach()
+        {
+            base.Detach();
+            CrossMediaManager.Current.StateChanged -= Current_StateChanged;
         }
 
         public override void Play()

@@ -26,38 +26,41 @@ namespace RadioTvModel.Views
             var tapGestureRecognizer = new TapGestureRecognizer();
             ScreenPlayer.GestureRecognizers.Add(tapGestureRecognizer);
             tapGestureRecognizer.Tapped += Tapgesture_Tapped;
-            CrossMediaManager.Current.StateChanged += delegate (object sender, MediaManager.Playback.StateChangedEventArgs e)
-            {
-                // Stopped shows the panel at once with no fade. Any other state restarts the
-                // 3-second countdown to hide it.
-                if (e.State == MediaManager.Player.MediaPlayerState.Stopped)
-                {
-                    isStopped = true;
-                    ShowControls(false);
-                }
-                else
-                {
-                    isStopped = false;
-                    TapGestureRecognizer_Tapped_Button(null, null);
-                }
-            };
+        }
 
-            Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged += (sender, e) =>
+        // The shared player and orientation are followed only while this page is shown, so a page
+        // left behind is not kept alive by them.
+        void Player_StateChanged(object sender, MediaManager.Playback.StateChangedEventArgs e)
+        {
+            // Stopped shows the panel at once with no fade. Any other state restarts the
+            // 3-second countdown to hide it.
+            if (e.State == MediaManager.Player.MediaPlayerState.Stopped)
             {
-                if (e.Orientation == DeviceOrientations.Landscape || e.Orientation == DeviceOrientations.LandscapeFlipped)
-                {
-                    // Only landscape clears the margin; portrait leaves the current margin as it
-                    // is.
-                    videoView.Margin = new Thickness(0);
-                    ButtonFullScreen.Source = new FontImageSource { Color = Color.White, Glyph = "\uDB80\uDE94", FontFamily = "Icons" };
-                    DependencyService.Get<IStatusBarService>().HideStatusBar();
-                }
-                else
-                {
-                    ButtonFullScreen.Source = new FontImageSource { Color = Color.White, Glyph = "\uDB80\uDE93", FontFamily = "Icons" };
-                    DependencyService.Get<IStatusBarService>().ShowStatusBar();
-                }
-            };
+                isStopped = true;
+                ShowControls(false);
+            }
+            else
+            {
+                isStopped = false;
+                TapGestureRecognizer_Tapped_Button(null, null);
+            }
+        }
+
+        void Orientation_Changed(object sender, OrientationChangedEventArgs e)
+        {
+            if (e.Orientation == DeviceOrientations.Landscape || e.Orientation == DeviceOrientations.LandscapeFlipped)
+            {
+                // Only landscape clears the margin; portrait leaves the current margin as it
+                // is.
+                videoView.Margin = new Thickness(0);
+                ButtonFullScreen.Source = new FontImageSource { Color = Color.White, Glyph = "\uDB80\uDE94", FontFamily = "Icons" };
+                DependencyService.Get<IStatusBarService>().HideStatusBar();
+            }
+            else
+            {
+                ButtonFullScreen.Source = new FontImageSource { Color = Color.White, Glyph = "\uDB80\uDE93", FontFamily = "Icons" };
+                DependencyService.Get<IStatusBarService>().ShowStatusBar();
+            }
         }
 
         void TapGestureRecognizer_Tapped_Button(object sender, EventArgs e)
@@ -87,7 +90,9 @@ namespace RadioTvModel.Views
             Action showControlsOnTap = () =>
             {
                 ShowControls();
-                // The timer keeps its own token, so only a later cancel of this source stops it.
+                // Cancel any pending hide timer; the new timer keeps its own token, so only a later
+                // cancel of this source stops it.
+                cancellation.Cancel();
                 var cts = cancellation = new CancellationTokenSource();
 
                 Device.StartTimer(TimeSpan.FromSeconds(4), () =>
@@ -168,6 +173,8 @@ namespace RadioTvModel.Views
 
         protected override void OnAppearing()
         {
+            CrossMediaManager.Current.StateChanged += Player_StateChanged;
+            Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged += Orientation_Changed;
             // The screen stays awake only if playback is already running when the page appears.
             if (CrossMediaManager.Current.State == MediaManager.Player.MediaPlayerState.Playing)
             {
@@ -190,6 +197,8 @@ namespace RadioTvModel.Views
         }
         protected override void OnDisappearing()
         {
+            CrossMediaManager.Current.StateChanged -= Player_StateChanged;
+            Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged -= Orientation_Changed;
             DeviceDisplay.KeepScreenOn = false;
             // Bring the status bar back in case landscape hid it.
             DependencyService.Get<IStatusBarService>().ShowStatusBar();

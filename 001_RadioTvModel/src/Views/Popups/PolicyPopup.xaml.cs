@@ -48,7 +48,7 @@ namespace RadioTvModel.Views.Popups
         protected override Task OnDisappearingAnimationBeginAsync()
         {
             base.OnDisappearingAnimationBeginAsync();
-            return Content.FadeTo(1, 250);
+            return Content.FadeTo(0, 250);
         }
 
         protected override bool OnBackButtonPressed()
