@@ -7,6 +7,6 @@ namespace RadioTvModel.Models
     {
         None,
         Admob,
-        AldeRa
+        UnityAds
     }
 }

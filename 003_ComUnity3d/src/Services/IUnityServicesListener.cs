@@ -13,7 +13,7 @@ namespace Com.Unity3d.Services
 
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.unity3d.services']/interface[@name='IUnityServicesListener']/method[@name='onUnityServicesError' and count(parameter)=2 and parameter[1][@type='com.unity3d.services.UnityServices.UnityServicesError'] and parameter[2][@type='java.lang.String']]"
-		[Register ("onUnityServicesError", "(Lcom/unity3d/services/UnityServices$UnityServicesError;Ljava/lang/String;)V", "GetOnUnityServicesError_Lcom_unity3d_services_UnityServices_UnityServicesError_Ljava_lang_String_Handler:Com.Unity3d.Services.IUnityServicesListenerInvoker, AldeRa.Android")]
+		[Register ("onUnityServicesError", "(Lcom/unity3d/services/UnityServices$UnityServicesError;Ljava/lang/String;)V", "GetOnUnityServicesError_Lcom_unity3d_services_UnityServices_UnityServicesError_Ljava_lang_String_Handler:Com.Unity3d.Services.IUnityServicesListenerInvoker, UnityAds.Android")]
 		void OnUnityServicesError (UnityServices.UnityServicesError p0, string p1);
 
 	}

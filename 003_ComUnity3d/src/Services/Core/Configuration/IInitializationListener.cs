@@ -10,14 +10,14 @@ namespace Com.Unity3d.Services.Core.Configuration {
 	[global::Android.Runtime.Register ("com/unity3d/services/core/configuration/IInitializationListener", "", "Com.Unity3d.Services.Core.Configuration.IInitializationListenerInvoker")]
 	public interface IInitializationListener : IJavaObject, IDisposable, IJavaPeerable {
 
-		[global::Android.Runtime.Register ("onSdkInitialized", "()V", "GetOnSdkInitializedHandler:Com.Unity3d.Services.Core.Configuration.IInitializationListenerInvoker, AldeRa.Android")]
+		[global::Android.Runtime.Register ("onSdkInitialized", "()V", "GetOnSdkInitializedHandler:Com.Unity3d.Services.Core.Configuration.IInitializationListenerInvoker, UnityAds.Android")]
 		void OnSdkInitialized ();
 
 		/// <summary>
 		/// JNI signature (String, int) must match the Java method exactly, or the callback is never
 		/// bound.
 		/// </summary>
-		[global::Android.Runtime.Register ("onSdkInitializationFailed", "(Ljava/lang/String;I)V", "GetOnSdkInitializationFailed_Ljava_lang_String_IHandler:Com.Unity3d.Services.Core.Configuration.IInitializationListenerInvoker, AldeRa.Android")]
+		[global::Android.Runtime.Register ("onSdkInitializationFailed", "(Ljava/lang/String;I)V", "GetOnSdkInitializationFailed_Ljava_lang_String_IHandler:Com.Unity3d.Services.Core.Configuration.IInitializationListenerInvoker, UnityAds.Android")]
 		void OnSdkInitializationFailed (string p0, int p1);
 	}
 }

@@ -14,10 +14,10 @@ namespace Com.Unity3d.Services.Core.Connectivity {
 		/// Signature "()V" means no arguments and no return value; changing parameters here breaks
 		/// the binding.
 		/// </summary>
-		[global::Android.Runtime.Register ("onConnected", "()V", "GetOnConnectedHandler:Com.Unity3d.Services.Core.Connectivity.IConnectivityListenerInvoker, AldeRa.Android")]
+		[global::Android.Runtime.Register ("onConnected", "()V", "GetOnConnectedHandler:Com.Unity3d.Services.Core.Connectivity.IConnectivityListenerInvoker, UnityAds.Android")]
 		void OnConnected ();
 
-		[global::Android.Runtime.Register ("onDisconnected", "()V", "GetOnDisconnectedHandler:Com.Unity3d.Services.Core.Connectivity.IConnectivityListenerInvoker, AldeRa.Android")]
+		[global::Android.Runtime.Register ("onDisconnected", "()V", "GetOnDisconnectedHandler:Com.Unity3d.Services.Core.Connectivity.IConnectivityListenerInvoker, UnityAds.Android")]
 		void OnDisconnected ();
 	}
 }

@@ -13,7 +13,7 @@ namespace Com.Unity3d.Services.Core.Device {
 
 			// Exposed as a property because the Java side calls the getter getStreamType with
 			// signature "()I".
-			[global::Android.Runtime.Register ("getStreamType", "()I", "GetGetStreamTypeHandler:Com.Unity3d.Services.Core.Device.IVolumeChangeListenerInvoker, AldeRa.Android")]
+			[global::Android.Runtime.Register ("getStreamType", "()I", "GetGetStreamTypeHandler:Com.Unity3d.Services.Core.Device.IVolumeChangeListenerInvoker, UnityAds.Android")]
 			get;
 		}
 
@@ -22,7 +22,7 @@ namespace Com.Unity3d.Services.Core.Device {
 		/// The single int argument follows the "(I)V" signature; its meaning is defined by the Java
 		/// caller.
 		/// </summary>
-		[global::Android.Runtime.Register ("onVolumeChanged", "(I)V", "GetOnVolumeChanged_IHandler:Com.Unity3d.Services.Core.Device.IVolumeChangeListenerInvoker, AldeRa.Android")]
+		[global::Android.Runtime.Register ("onVolumeChanged", "(I)V", "GetOnVolumeChanged_IHandler:Com.Unity3d.Services.Core.Device.IVolumeChangeListenerInvoker, UnityAds.Android")]
 		void OnVolumeChanged (int p0);
 	}
 }

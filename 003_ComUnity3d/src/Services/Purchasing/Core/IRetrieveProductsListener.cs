@@ -11,7 +11,7 @@ namespace Com.Unity3d.Services.Purchasing.Core {
 		/// The Java list is marshalled to IList&lt;Product&gt; per the "Ljava/util/List;"
 		/// signature.
 		/// </summary>
-		[global::Android.Runtime.Register ("onProductsRetrieved", "(Ljava/util/List;)V", "GetOnProductsRetrieved_Ljava_util_List_Handler:Com.Unity3d.Services.Purchasing.Core.IRetrieveProductsListenerInvoker, AldeRa.Android")]
+		[global::Android.Runtime.Register ("onProductsRetrieved", "(Ljava/util/List;)V", "GetOnProductsRetrieved_Ljava_util_List_Handler:Com.Unity3d.Services.Purchasing.Core.IRetrieveProductsListenerInvoker, UnityAds.Android")]
 		void OnProductsRetrieved (IList<Product> p0);
 	}
 }

@@ -13,19 +13,19 @@ namespace Com.Unity3d.Ads.Purchasing
 
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.unity3d.ads.purchasing']/interface[@name='IPurchasing']/method[@name='onGetProductCatalog' and count(parameter)=0]"
-		[Register ("onGetProductCatalog", "()V", "GetOnGetProductCatalogHandler:Com.Unity3d.Ads.Purchasing.IPurchasingInvoker, AldeRa.Android")]
+		[Register ("onGetProductCatalog", "()V", "GetOnGetProductCatalogHandler:Com.Unity3d.Ads.Purchasing.IPurchasingInvoker, UnityAds.Android")]
 		void OnGetProductCatalog ();
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.unity3d.ads.purchasing']/interface[@name='IPurchasing']/method[@name='onGetPurchasingVersion' and count(parameter)=0]"
-		[Register ("onGetPurchasingVersion", "()V", "GetOnGetPurchasingVersionHandler:Com.Unity3d.Ads.Purchasing.IPurchasingInvoker, AldeRa.Android")]
+		[Register ("onGetPurchasingVersion", "()V", "GetOnGetPurchasingVersionHandler:Com.Unity3d.Ads.Purchasing.IPurchasingInvoker, UnityAds.Android")]
 		void OnGetPurchasingVersion ();
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.unity3d.ads.purchasing']/interface[@name='IPurchasing']/method[@name='onInitializePurchasing' and count(parameter)=0]"
-		[Register ("onInitializePurchasing", "()V", "GetOnInitializePurchasingHandler:Com.Unity3d.Ads.Purchasing.IPurchasingInvoker, AldeRa.Android")]
+		[Register ("onInitializePurchasing", "()V", "GetOnInitializePurchasingHandler:Com.Unity3d.Ads.Purchasing.IPurchasingInvoker, UnityAds.Android")]
 		void OnInitializePurchasing ();
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.unity3d.ads.purchasing']/interface[@name='IPurchasing']/method[@name='onPurchasingCommand' and count(parameter)=1 and parameter[1][@type='java.lang.String']]"
-		[Register ("onPurchasingCommand", "(Ljava/lang/String;)V", "GetOnPurchasingCommand_Ljava_lang_String_Handler:Com.Unity3d.Ads.Purchasing.IPurchasingInvoker, AldeRa.Android")]
+		[Register ("onPurchasingCommand", "(Ljava/lang/String;)V", "GetOnPurchasingCommand_Ljava_lang_String_Handler:Com.Unity3d.Ads.Purchasing.IPurchasingInvoker, UnityAds.Android")]
 		void OnPurchasingCommand (string p0);
 
 	}
