@@ -73,8 +73,7 @@ namespace RadioTvModel.ViewModels
                 await Task.Delay(1000);
                 // Unselected channels are dropped from IPTVs before saving.
                 IPTVs = new ObservableCollection<ChannelItemViewModel>(IPTVs.Where(x => x.IsSelected));
-                var chanels = IPTVs.Select(x => x.Model);
-                foreach (var item in chanels)
+                foreach (var item in IPTVs.Select(x => x.Model))
                 {
                     // The media type comes from substrings of the source: ".m3u8" gives Hls,
                     // ".mpd" or ".dash" gives Dash, anything else gives Default. A URL that
@@ -94,9 +93,8 @@ namespace RadioTvModel.ViewModels
                 MainViewModel.GetInstance().IPTVPageViewModel.LoadData();
                 IsLoading = false;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                _ = ex;
                 IsLoading = false;
                await DialogService.ShowMessage(TranslateService.Translator(Translate.Error),
                     TranslateService.Translator("Dialog_Text_Message127"));

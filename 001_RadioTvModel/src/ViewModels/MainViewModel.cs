@@ -202,7 +202,7 @@ namespace RadioTvModel.ViewModels
                 SetValue(ref isConnection, value, nameof(IsConnection));
             }
         }
-        private int RandomCountInterstitial { get; set; }    
+        private int TargetCountInterstitial { get; set; }    
         public int CurrentCountInterstitial { get; set; }
         /// <summary>
         /// Shown only for non-Pro users with a non-blank banner id and an ad type other than None.
@@ -280,7 +280,7 @@ namespace RadioTvModel.ViewModels
         /// </summary>
         public void SetCountInterstitial()
         {
-            RandomCountInterstitial = SettingService.CountInterstitial;
+            TargetCountInterstitial = SettingService.CountInterstitial;
             CurrentCountInterstitial = 0;
         }      
         public async Task CheckCountInterstitial()
@@ -302,7 +302,7 @@ namespace RadioTvModel.ViewModels
             // it. Each call then either shows a loaded ad or requests a new load. Example: with
             // CountInterstitial 3, the counter moves 0→1→2→3 over three calls, and the fourth call
             // shows the ad.
-            if (CurrentCountInterstitial == RandomCountInterstitial)
+            if (CurrentCountInterstitial == TargetCountInterstitial)
             {
                 if (ad.Status == StatusAd.Loaded)
                 {
@@ -320,7 +320,7 @@ namespace RadioTvModel.ViewModels
                     ad.LoadAd();
                 }
             }        
-            else if (CurrentCountInterstitial == RandomCountInterstitial - 1)
+            else if (CurrentCountInterstitial == TargetCountInterstitial - 1)
             {
                 if (ad.Status == StatusAd.Error || ad.Status == StatusAd.Loading)
                 {

@@ -9,7 +9,7 @@ namespace RadioTvModel.ViewModels
     /// <summary>
     /// Is Connected Event Delegate.
     /// </summary>
-    public delegate void IsServerConnectedEventDelegate(bool isSearching);
+    public delegate void IsServerConnectedEventDelegate(bool isConnected);
 
     /// <summary>
     /// Type M3U

@@ -776,8 +776,8 @@ namespace RadioTvModel.ViewModels
                     if (SettingService.User != null)
                     {
                         body = $"- - - {TranslateService.Translator("Dialog_Text_Message14")} - - -\r\n\r\n" +
-                            $"App: {"Australia TV Online"}\r\n" +
-                            $"{RadioTv.Model.Type.ToString().ToUpper()}: {RadioTv.Model.Name}\r\n" +
+                            "App: Australia TV Online\r\n" +
+                            $"{RadioTv.Model.Type.ToUpper()}: {RadioTv.Model.Name}\r\n" +
                             $"Version: {App.GetVersionApp()}\r\n" +
                             $"PlayerId: {await NotificationService.GetPlayerId()}\r\n" +
                             "- - - - - - - - - - - - - - - - - - - - - - - - - - - -\r\n\r\n";
@@ -786,7 +786,7 @@ namespace RadioTvModel.ViewModels
                     await Email.ComposeAsync(new EmailMessage
                     {
                         Subject = "Ⓒ " + TranslateService.Translator("Dialog_Text_Item3") + " Ⓒ",
-                        Body = @body,
+                        Body = body,
                         To = new List<string> { "support@radiotv.example" }
                     });
                 }

@@ -200,19 +200,19 @@ namespace RadioTvModel.ViewModels
             // Added after the dictionary is built because getting the player id is awaited.
             param.Add("playerId", await NotificationService.GetPlayerId());
 
-            var serach = await ApiService.GeneralGet<List<RadioTv>>(param, "SearchRadiosDB");
+            var search = await ApiService.GeneralGet<List<RadioTv>>(param, "SearchRadiosDB");
             // A search cancelled while its request ran leaves the list as the newer text made it.
             if (token.IsCancellationRequested)
                 return;
             // On failure the list stays cleared and an error dialog is shown.
-            if (!serach.IsSucces)
+            if (!search.IsSucces)
             {
                 IsLoading = false;
                 await DialogService.ShowMessage(TranslateService.Translator(Translate.Error), TranslateService.Translator("Dialog_Text_Message10"));
                 return;
             }
 
-            var radioTvs = serach.Result;
+            var radioTvs = search.Result;
             // Resets IsLoaded so a later LoadData() call reloads instead of returning early.
             IsLoaded = false;
 

@@ -78,8 +78,7 @@ namespace RadioTvModel.ViewModels
                 return;
             }
 
-            var statusReport = response.Result;
-            if (!statusReport.Status)
+            if (!response.Result.Status)
             {
                 await DialogService.ShowMessage(TranslateService.Translator(Translate.Information), TranslateService.Translator("Dialog_Text_Message5"));
                 return;

@@ -204,9 +204,9 @@ namespace RadioTvModel.ViewModels
             DependencyService.Get<IFloatingWidgetService>().MinimizeVideo();
         }
 
-        const string RATIO_1 = "Fill";
-        const string RATIO_2 = "Fit";
-        const string RATIO_3 = "None";
+        const string RATIO_FILL = "Fill";
+        const string RATIO_FIT = "Fit";
+        const string RATIO_NONE = "None";
 
         private void BackPageAction()
         {
@@ -265,18 +265,18 @@ namespace RadioTvModel.ViewModels
         {
             List<string> items = new List<string>
             {
-                RATIO_1,
-                RATIO_2,
-                RATIO_3
+                RATIO_FILL,
+                RATIO_FIT,
+                RATIO_NONE
             };
             // Any other result, such as a dismissed dialog, leaves the aspect unchanged. The
             // AspectRatio property is never updated here.
             var result = await DialogService.SelectActionMessage("Aspect Ratio", items.ToArray());
-            if (result == RATIO_1)
+            if (result == RATIO_FILL)
                 CrossMediaManager.Current.MediaPlayer.VideoAspect = VideoAspectMode.AspectFill;
-            else if (result == RATIO_2)
+            else if (result == RATIO_FIT)
                 CrossMediaManager.Current.MediaPlayer.VideoAspect = VideoAspectMode.AspectFit;
-            else if (result == RATIO_3)
+            else if (result == RATIO_NONE)
                 CrossMediaManager.Current.MediaPlayer.VideoAspect = VideoAspectMode.None;
         }
         #endregion
