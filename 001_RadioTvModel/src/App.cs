@@ -137,7 +137,7 @@ namespace RadioTvModel
             {
                 var user = new User
                 {
-                    AppDataBase = "db_australiatv",
+                    AppDataBase = AppService.DBName,
                     AppVersion = GetVersionApp().ToString(),
                     DeviceManufacturer = DeviceInfo.Manufacturer,
                     DeviceModel = DeviceInfo.Model,

@@ -15,7 +15,7 @@ namespace RadioTvModel.Services
     /// </summary>
     public static class DataService
     {
-        private static readonly string NameDB = "db_australiatv";
+        private static readonly string NameDB = AppService.DBName;
 
         private static readonly string Path =
     Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);

@@ -68,8 +68,8 @@ namespace RadioTvModel.Services
                     var request = new ShareTextRequest
                     {
                         Title = TranslateService.Translator("Dialog_Text_Share_App"),
-                        Text = "Australia TV Online",
-                        Uri = RadioTvService.GetUrlStoreApp("com.galrira.Australia_Tv_Online")
+                        Text = AppService.AppName,
+                        Uri = RadioTvService.GetUrlStoreApp(AppService.PackNameApp)
                     };
                     // Share and e-mail go to system screens and push no page of this app.
                     await Share.RequestAsync(request);
@@ -124,7 +124,7 @@ namespace RadioTvModel.Services
                 {
                     // The diagnostic block is added only when a user is set, and the player id
                     // lookup waits on OneSignal before the mail composer opens.
-                    body = $"- - - {TranslateService.Translator("Dialog_Text_Message14")} - - -\r\n\r\nApp: {"Australia TV Online"}\r\nVersion: {App.GetVersionApp()}" +
+                    body = $"- - - {TranslateService.Translator("Dialog_Text_Message14")} - - -\r\n\r\nApp: {AppService.AppName}\r\nVersion: {App.GetVersionApp()}" +
                     $"\r\nPlayerId: {await NotificationService.GetPlayerId()}\r\n- - - - - - - - - - - - - - - - - - - - - - - - - - - -\r\n\r\n";
                 }
                 await Email.ComposeAsync(new EmailMessage { Body = body, Subject = "", To = new System.Collections.Generic.List<string> { "support@example.com" } });
@@ -138,7 +138,7 @@ namespace RadioTvModel.Services
         /// </summary>
         static async void RateApp()
         {
-            string url = RadioTvService.GetUrlStoreApp("com.galrira.Australia_Tv_Online");
+            string url = RadioTvService.GetUrlStoreApp(AppService.PackNameApp);
             if (!string.IsNullOrEmpty(url))
                 await Launcher.TryOpenAsync(new Uri(url));
         }

@@ -31,7 +31,7 @@ namespace RadioTvModel.Services
         static string GetOneSignalId()
         {
             if (Device.RuntimePlatform == Device.Android)
-                return "YOUR_ONESIGNAL_APP_ID";
+                return AppService.OneSignalId_Droid;
             else
                 return "";
         }

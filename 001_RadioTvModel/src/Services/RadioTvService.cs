@@ -63,11 +63,11 @@ namespace RadioTvModel.Services
             try
             {
                 var homeDatas = new List<HomeData>();
-                // TypeApp 0 means radio; any other value is treated as TV.
-                Types currentType = SettingService.TypeApp == 0 ? Types.Radio : Types.TV;
+                // A radio app asks for radios; any other TypeApp is treated as TV.
+                Types currentType = SettingService.TypeApp == Types.Radio ? Types.Radio : Types.TV;
                 var parameters = new Dictionary<string, string>
                 {
-                    { "database_name", "db_australiatv" },
+                    { "database_name", AppService.DBName },
                     { "type_app", TypesToString(currentType) },
                     { "version", App.GetVersionApp().ToString() },
                     { "playerId", await NotificationService.GetPlayerId()}
@@ -140,7 +140,7 @@ namespace RadioTvModel.Services
                 bool withRadioTv = !RadioTvs.ContainsKey(type);
                 var parameters = new Dictionary<string, string>
                 {
-                    { "database_name", "db_australiatv" },
+                    { "database_name", AppService.DBName },
                     { "version", App.GetVersionApp().ToString() },
                     { "type", Enum.GetName(type.GetType(), type).ToLower()},
                     { "playerId", await NotificationService.GetPlayerId() },
@@ -250,11 +250,11 @@ namespace RadioTvModel.Services
             {
                 // Only entries from the db_australiatv database are grouped. An empty group is
                 // rebuilt on the next call.
-                GroupRadioTv.Add(type, MainView.RadioTvs.Where(x => x.Model.Type == TypesToString(type) && x.Model.DataBase == "db_australiatv"));
+                GroupRadioTv.Add(type, MainView.RadioTvs.Where(x => x.Model.Type == TypesToString(type) && x.Model.DataBase == AppService.DBName));
             }
             else if (GroupRadioTv[type] == null || GroupRadioTv[type].Count() == 0)
             {
-                GroupRadioTv[type] = MainView.RadioTvs.Where(x => x.Model.Type == TypesToString(type) && x.Model.DataBase == "db_australiatv");
+                GroupRadioTv[type] = MainView.RadioTvs.Where(x => x.Model.Type == TypesToString(type) && x.Model.DataBase == AppService.DBName);
             }
             // The query is stored unevaluated, so each copy reflects MainView.RadioTvs as it is at
             // that moment.

@@ -24,7 +24,7 @@ namespace RadioTvModel.Services
         {
             // Accent colour 4 is the default; ThemeService expects this id to exist in its colour
             // list.
-            get => Preferences.Get(nameof(ColorId), 4);
+            get => Preferences.Get(nameof(ColorId), AppService.DefaultColorId);
             set => Preferences.Set(nameof(ColorId), value);
         }
 

@@ -38,7 +38,7 @@ namespace RadioTvModel.ViewModels
             {
                 var dataLoad = new Dictionary<string, string>()
                 {
-                     { "database_name", "db_australiatv" },
+                     { "database_name", AppService.DBName },
                      { "categoryId" , Model.CategoryId.ToString()},
                      { "type" , typeRadioTv},
                      { "version" , App.GetVersionApp().ToString() },

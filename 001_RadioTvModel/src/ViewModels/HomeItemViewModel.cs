@@ -60,8 +60,8 @@ namespace RadioTvModel.ViewModels
         private void MoreAction()
         {
             var radioTvs = new List<RadioTv>();
-            // TypeApp 0 means radio; any other value means TV, the key GetHomeData caches under.
-            var type = SettingService.TypeApp == 0 ? Types.Radio : Types.TV;
+            // A radio app keeps radio; any other TypeApp means TV, the key GetHomeData caches under.
+            var type = SettingService.TypeApp == Types.Radio ? Types.Radio : Types.TV;
             if (Model.Name == "Recent")
             {
                 var recents = DataService.GetRecentRadioTv();

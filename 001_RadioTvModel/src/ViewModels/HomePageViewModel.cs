@@ -86,7 +86,7 @@ namespace RadioTvModel.ViewModels
                 if (SettingService.User != null)
                 {
                     string title = TranslateService.Translator("Dialog_Text_Message14");
-                    string nameApp = "Australia TV Online";
+                    string nameApp = AppService.AppName;
                     string versionApp = App.GetVersionApp().ToString();
                     string playerId = await NotificationService.GetPlayerId();
 

@@ -776,7 +776,7 @@ namespace RadioTvModel.ViewModels
                     if (SettingService.User != null)
                     {
                         body = $"- - - {TranslateService.Translator("Dialog_Text_Message14")} - - -\r\n\r\n" +
-                            "App: Australia TV Online\r\n" +
+                            $"App: {AppService.AppName}\r\n" +
                             $"{RadioTv.Model.Type.ToUpper()}: {RadioTv.Model.Name}\r\n" +
                             $"Version: {App.GetVersionApp()}\r\n" +
                             $"PlayerId: {await NotificationService.GetPlayerId()}\r\n" +

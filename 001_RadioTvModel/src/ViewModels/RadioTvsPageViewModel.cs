@@ -194,7 +194,7 @@ namespace RadioTvModel.ViewModels
             {
                 { "search", text },
                 { "type_app", Enum.GetName(Type.GetType(), Type).ToLower() },
-                { "database_name", "db_australiatv" },
+                { "database_name", AppService.DBName },
                 { "version", App.GetVersionApp().ToString()}
             };
             // Added after the dictionary is built because getting the player id is awaited.

@@ -62,7 +62,7 @@ namespace RadioTvModel.ViewModels
             }
 
             var report = new Report() {
-                DBRadioTv = "db_australiatv",
+                DBRadioTv = AppService.DBName,
                 Description = Description,
                 PetitionId = petition,
                 RadioTvId = RadioTv.Id,

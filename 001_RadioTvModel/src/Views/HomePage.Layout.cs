@@ -24,7 +24,7 @@ namespace RadioTvModel.Views
             Resources = new ResourceDictionary();
             Resources.Add("inversalBoolConverter", ((IMarkupExtension)new InversalBoolConverter()).ProvideValue(null));
 
-            Title = "Australia TV Online";
+            Title = AppService.AppName;
             SetBinding(BindingContextProperty, new Binding("Main.HomePageViewModel", source: locator));
             SetDynamicResource(BackgroundColorProperty, "BackgroundColor");
             ControlTemplate = (ControlTemplate)Application.Current.Resources["generalControlTemplated"];
