@@ -227,15 +227,13 @@ namespace RadioTvModel.Services
         #region Constants
         public static string GetIconUrl(string path)
         {
-            if (string.IsNullOrWhiteSpace(path) && string.IsNullOrWhiteSpace(path))
+            if (string.IsNullOrWhiteSpace(path))
                 return string.Empty;
 
             // Drops the first two characters of path and appends the rest to the resource base.
             // For example, "~/Logos/a.png" gives ".../RadioTv/Logos/a.png". Paths shorter than two
             // characters throw.
-            var ext = path.Substring(2);
-
-            return $"https://cdn.radiotv.example/Resources/RadioTv{ext}";
+            return $"https://cdn.radiotv.example/Resources/RadioTv{path.Substring(2)}";
         }
         #endregion
 

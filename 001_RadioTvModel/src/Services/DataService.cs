@@ -24,7 +24,7 @@ namespace RadioTvModel.Services
         /// Resolves to "db_australiatv3.db3" under the local application data folder; changing the
         /// name points the app at a new, empty database.
         /// </summary>
-        private static readonly string Directory = System.IO.Path.Combine(Path, NameDB + "3.db3");
+        private static readonly string DatabasePath = System.IO.Path.Combine(Path, NameDB + "3.db3");
 
         /// <summary>
         /// Reassigned by every call; one per thread, so calls on other threads keep their own
@@ -38,7 +38,7 @@ namespace RadioTvModel.Services
 
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     // CreateTable is idempotent and also adds new model columns, so reads work on
                     // a fresh install before anything was saved.
@@ -83,15 +83,15 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<IPTV>();
 
-                    List<IPTV> cate = connection.Table<IPTV>().ToList();
+                    List<IPTV> iptvs = connection.Table<IPTV>().ToList();
 
                     // ToList never returns null, so the fallback is only defensive; a database
                     // failure yields null instead.
-                    return cate ?? new List<IPTV>();
+                    return iptvs ?? new List<IPTV>();
                 }
             }
             catch (Exception)
@@ -108,7 +108,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<RadioTv>();
 
@@ -147,7 +147,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<RadioTv>();
 
@@ -184,7 +184,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<Channel>();
 
@@ -220,7 +220,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<Channel>();
 
@@ -244,7 +244,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<RadioTv>();
 
@@ -294,7 +294,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<RadioTv>();
 
@@ -336,7 +336,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<Notification>();
 
@@ -364,7 +364,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<Notification>();
 
@@ -404,7 +404,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<Notification>();
 
@@ -431,14 +431,12 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<Notification>();
 
-                    Notification not = connection.Table<Notification>().FirstOrDefault(x => x.Id ==
+                    return connection.Table<Notification>().FirstOrDefault(x => x.Id ==
                     idNotification);
-
-                    return not;
                 }
             }
             catch (Exception)
@@ -455,7 +453,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<Notification>();
 
@@ -483,7 +481,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<Channel>();
 
@@ -517,7 +515,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<Channel>();
 
@@ -545,7 +543,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<IPTV>();
 
@@ -574,7 +572,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<IPTV>();
 
@@ -598,7 +596,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<RadioTv>();
 
@@ -626,7 +624,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<RadioTv>();
 
@@ -665,7 +663,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<RadioTvTracing>();
 
@@ -684,7 +682,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<RadioTvTracing>();
 
@@ -728,7 +726,7 @@ namespace RadioTvModel.Services
         {
             try
             {
-                using (connection = new SQLiteConnection(Directory))
+                using (connection = new SQLiteConnection(DatabasePath))
                 {
                     connection.CreateTable<RadioTvTracing>();
 

@@ -25,8 +25,7 @@ namespace RadioTvModel.Services
         /// </summary>
         public static async Task<string> SelectActionMessage(string title, params string[] options)
         {
-            var aux = await Application.Current.MainPage.DisplayActionSheet(title, null, null, options);
-            return aux != null ? aux.ToString() : null;
+            return await Application.Current.MainPage.DisplayActionSheet(title, null, null, options);
         }
 
         public static async Task<string> ShowPromptMessage(string title, string message, string placeholder = null,

@@ -62,7 +62,6 @@ namespace RadioTvModel.Services
         {
             try
             {
-                var homeDatas = new List<HomeData>();
                 // A radio app asks for radios; any other TypeApp is treated as TV.
                 Types currentType = SettingService.TypeApp == Types.Radio ? Types.Radio : Types.TV;
                 var parameters = new Dictionary<string, string>
@@ -109,9 +108,8 @@ namespace RadioTvModel.Services
                 }
                 return response.Result.HomeDatas;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                _ = e;
                 // On failure the user sees an error and the caller gets null, not an empty list.
                 await DialogService.ShowMessage(TranslateService.Translator("Dialog_Title_Error"), TranslateService.Translator("Dialog_Text_Message10"));
                 return null;
@@ -153,14 +151,14 @@ namespace RadioTvModel.Services
                     await DialogService.ShowMessage(TranslateService.Translator(Translate.Error), TranslateService.Translator("Dialog_Text_Message10"));
                     return null;
                 }
-                var category = response.Result;
+                var searchData = response.Result;
                 if (withRadioTv)
                 {
                     RadioTvs.TryAdd(type, response.Result.RadioTvs);
                     RadioTvs[type].ForEach(x => x.Favorite = DataService.CheckFavoriteRadioTv(x));
                 }
                 // Icons arrive as partial values and are turned into full URLs before use.
-                category.Categories.ForEach(x => x.Icon = ApiService.GetIconUrl(x.Icon));
+                searchData.Categories.ForEach(x => x.Icon = ApiService.GetIconUrl(x.Icon));
                 if (CategoriesRadioTv.ContainsKey(type))
                 {
                     CategoriesRadioTv[type] = response.Result.Categories;
@@ -171,8 +169,8 @@ namespace RadioTvModel.Services
                 }
                 // This needs RadioTvs[type]; if withRadioTv was false the cached list is used, and
                 // if absent the catch returns null.
-                category.RadioTvs = RadioTvs[type].Where(x => x.Type == typeString).ToList();
-                return category;
+                searchData.RadioTvs = RadioTvs[type].Where(x => x.Type == typeString).ToList();
+                return searchData;
             }
             catch
             {

@@ -57,7 +57,6 @@ namespace RadioTvModel.ViewModels
         public List<string> TypesMedia =>
                         ((TypesMedia[])Enum
                             .GetValues(typeof(TypesMedia)))
-                            .Cast<TypesMedia>()
                             .Select(x => x.ToString())
                             .ToList();
         #endregion

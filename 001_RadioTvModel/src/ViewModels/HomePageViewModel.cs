@@ -159,7 +159,7 @@ namespace RadioTvModel.ViewModels
         {
             try
             {
-                if (this.IsLoaded == true)
+                if (this.IsLoaded)
                 {
                     return;
                 }
@@ -297,9 +297,8 @@ namespace RadioTvModel.ViewModels
                     });
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                _ = e;
                 this.IsLoading = false;
                 await DialogService.ShowMessage(
                     TranslateService.Translator(Translate.Error),
