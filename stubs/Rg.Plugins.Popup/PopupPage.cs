@@ -63,7 +63,7 @@ namespace Rg.Plugins.Popup.Animations
 
 namespace Rg.Plugins.Popup.Extensions
 {
-    public static class NavigationExtensions
+    public static class NavigationExtension
     {
         public static async Task PushPopupAsync(this INavigation navigation, PopupPage page, bool animate = true)
         {

@@ -53,7 +53,7 @@ namespace RadioTvModel.Tests
             service.ChangeThemeApp(Theme(TypesTheme.Dark), accent);
             Assert.Equal(Color.FromHex(accent.Dark).ToAndroid(), Window.StatusBarColor);
             Assert.Equal(Android.Graphics.Color.Silver, Window.NavigationBarColor);
-            Assert.True(Window.DecorView.SystemUiVisibility.HasFlag((StatusBarVisibility)(int)(SystemUiFlags.LightStatusBar | SystemUiFlags.LightNavigationBar)));
+            Assert.True(Window.DecorView.SystemUiVisibility.HasFlag((StatusBarVisibility)(SystemUiFlags.LightStatusBar | SystemUiFlags.LightNavigationBar)));
 
             service.ChangeThemeApp(Theme(TypesTheme.Light), accent);
             Assert.Equal(Color.FromHex(accent.Light).ToAndroid(), Window.StatusBarColor);
@@ -79,12 +79,12 @@ namespace RadioTvModel.Tests
             var statusBar = new StatusBarImplementation();
 
             statusBar.HideStatusBar();
-            var flags = (SystemUiFlags)(int)Window.DecorView.SystemUiVisibility;
+            var flags = (SystemUiFlags)Window.DecorView.SystemUiVisibility;
             Assert.True(flags.HasFlag(SystemUiFlags.Fullscreen | SystemUiFlags.HideNavigation | SystemUiFlags.ImmersiveSticky | SystemUiFlags.LowProfile));
 
             Window.SetStatusBarColor(Android.Graphics.Color.Black);
             statusBar.ShowStatusBar();
-            flags = (SystemUiFlags)(int)Window.DecorView.SystemUiVisibility;
+            flags = (SystemUiFlags)Window.DecorView.SystemUiVisibility;
             Assert.False(flags.HasFlag(SystemUiFlags.Fullscreen));
             Assert.NotEqual(Android.Graphics.Color.Black, Window.StatusBarColor);
         }
