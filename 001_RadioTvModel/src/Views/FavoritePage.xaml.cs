@@ -32,9 +32,9 @@ namespace RadioTvModel.Views
         protected override void OnCurrentPageChanged()
         {
             base.OnCurrentPageChanged();
-            var args = (FavoritePageViewModel)this.BindingContext;
-            args.SelectedType = Children.IndexOf(this.CurrentPage);
-            args.LoadData();
+            var viewModel = (FavoritePageViewModel)this.BindingContext;
+            viewModel.SelectedType = Children.IndexOf(this.CurrentPage);
+            viewModel.LoadData();
         }
     }
 }

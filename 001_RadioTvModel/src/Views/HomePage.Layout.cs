@@ -2,7 +2,6 @@ using RadioTvModel.Converters;
 using RadioTvModel.Services;
 using RadioTvModel.ViewModels;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace RadioTvModel.Views
 {
@@ -22,7 +21,7 @@ namespace RadioTvModel.Views
             var locator = Application.Current.Resources["Locator"];
 
             Resources = new ResourceDictionary();
-            Resources.Add("inversalBoolConverter", ((IMarkupExtension)new InversalBoolConverter()).ProvideValue(null));
+            Resources.Add("inversalBoolConverter", new InversalBoolConverter().ProvideValue(null));
 
             Title = AppService.AppName;
             SetBinding(BindingContextProperty, new Binding("Main.HomePageViewModel", source: locator));
@@ -48,7 +47,7 @@ namespace RadioTvModel.Views
 
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateService { Text = key }).ProvideValue(null);
+            return (string)new TranslateService { Text = key }.ProvideValue(null);
         }
 
         /// <summary>

@@ -38,37 +38,35 @@ namespace RadioTvModel.Views
         /// </summary>
         static object CreateRandomRadioTvItem()
         {
+            var grid = new Grid();
+
+            var image = new Image
             {
-                var grid = new Grid();
+                BackgroundColor = Color.LightGray,
+                HeightRequest = 170,
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                Aspect = Aspect.AspectFill
+            };
+            image.SetBinding(Image.SourceProperty, "Picture");
+            // The grid has no rows or columns, so children stack in one cell. The label is
+            // added after the image so it draws over the picture.
+            grid.Children.Add(image);
 
-                var image = new Image
-                {
-                    BackgroundColor = Color.LightGray,
-                    HeightRequest = 170,
-                    VerticalOptions = LayoutOptions.Center,
-                    HorizontalOptions = LayoutOptions.FillAndExpand,
-                    Aspect = Aspect.AspectFill
-                };
-                image.SetBinding(Image.SourceProperty, "Picture");
-                // The grid has no rows or columns, so children stack in one cell. The label is
-                // added after the image so it draws over the picture.
-                grid.Children.Add(image);
+            var nameLabel = new Label
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
+                FontAttributes = FontAttributes.Bold,
+                VerticalOptions = LayoutOptions.Start,
+                TextColor = Color.White,
+                Padding = new Thickness(5, 10),
+                BackgroundColor = Color.FromHex("#60000000")
+            };
+            nameLabel.SetBinding(Label.TextProperty, "Model.Name");
+            grid.Children.Add(nameLabel);
 
-                var nameLabel = new Label
-                {
-                    HorizontalOptions = LayoutOptions.FillAndExpand,
-                    FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
-                    FontAttributes = FontAttributes.Bold,
-                    VerticalOptions = LayoutOptions.Start,
-                    TextColor = Color.White,
-                    Padding = new Thickness(5, 10),
-                    BackgroundColor = Color.FromHex("#60000000")
-                };
-                nameLabel.SetBinding(Label.TextProperty, "Model.Name");
-                grid.Children.Add(nameLabel);
-
-                return grid;
-            }
+            return grid;
         }
         #endregion
     }

@@ -37,7 +37,7 @@ namespace RadioTvModel.Views
 
         protected override bool OnBackButtonPressed()
         {
-            if (SettingService.IsAcceptPrivacy == true)
+            if (SettingService.IsAcceptPrivacy)
             {
                 NavigationService.BackPage(true, true);
             }

@@ -26,29 +26,27 @@ namespace RadioTvModel.Views
         /// </summary>
         private static object LoadRadioTvItemTemplate()
         {
+            // AspectFill crops the picture to fill the fixed 250 by 250 square without
+            // distorting it.
+            var picture = new Image
             {
-                // AspectFill crops the picture to fill the fixed 250 by 250 square without
-                // distorting it.
-                var picture = new Image
-                {
-                    HeightRequest = 250,
-                    WidthRequest = 250,
-                    Aspect = Aspect.AspectFill,
-                    HorizontalOptions = LayoutOptions.Center,
-                    VerticalOptions = LayoutOptions.Center
-                };
-                picture.SetBinding(Image.SourceProperty, nameof(RadioTvItemViewModel.Picture));
-                // A dynamic resource follows the current theme, so the background behind the
-                // picture changes when the theme changes.
-                picture.SetDynamicResource(VisualElement.BackgroundColorProperty, "TextColor");
+                HeightRequest = 250,
+                WidthRequest = 250,
+                Aspect = Aspect.AspectFill,
+                HorizontalOptions = LayoutOptions.Center,
+                VerticalOptions = LayoutOptions.Center
+            };
+            picture.SetBinding(Image.SourceProperty, nameof(RadioTvItemViewModel.Picture));
+            // A dynamic resource follows the current theme, so the background behind the
+            // picture changes when the theme changes.
+            picture.SetDynamicResource(VisualElement.BackgroundColorProperty, "TextColor");
 
-                // The 20-unit padding adds the frame around each picture.
-                return new ContentView
-                {
-                    Padding = new Thickness(20),
-                    Content = picture
-                };
-            }
+            // The 20-unit padding adds the frame around each picture.
+            return new ContentView
+            {
+                Padding = new Thickness(20),
+                Content = picture
+            };
         }
     }
 }

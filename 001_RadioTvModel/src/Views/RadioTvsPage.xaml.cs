@@ -29,7 +29,7 @@ namespace RadioTvModel.Views {
 
             base.OnAppearing();
 
-            if(isLoaded == false) {
+            if(!isLoaded) {
                 isLoaded = true;
 
                 //検索フォーカス

@@ -16,20 +16,20 @@ namespace RadioTvModel.Views
 
             // BindingContext is already set by the XAML Locator binding once InitializeComponent
             // has run, so it can be read here.
-            var binding = (BindingContext as RadioTvsPageViewModel);
+            var viewModel = (BindingContext as RadioTvsPageViewModel);
 
             // The header view is kept so it can be restored after searching ends, because setting
             // Header to null drops it.
             var header = collectionView.Header;
 
-            if (binding.Category == null)
+            if (viewModel.Category == null)
             {
                 collectionView.Header = null;
             }
 
-            binding.SearchingEvent += delegate (bool isSearching)
+            viewModel.SearchingEvent += delegate (bool isSearching)
             {
-                if (isSearching || binding.Category == null)
+                if (isSearching || viewModel.Category == null)
                 {
                     collectionView.Header = null;
                 }
@@ -45,11 +45,11 @@ namespace RadioTvModel.Views
             base.OnAppearing();
 
             // Runs once per page instance, so returning to the page does not steal focus again.
-            if (isLoaded == false)
+            if (!isLoaded)
             {
                 isLoaded = true;
 
-                if (RadioTvsPageViewModel.isFocusSearch == true)
+                if (RadioTvsPageViewModel.isFocusSearch)
                 {
                    searchBar.Focus();
                 }

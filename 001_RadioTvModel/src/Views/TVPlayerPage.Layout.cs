@@ -3,7 +3,6 @@ using MediaManager.Playback;
 using RadioTvModel.Services;
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace RadioTvModel.Views
 {
@@ -281,7 +280,7 @@ namespace RadioTvModel.Views
             adLabel.SetDynamicResource(VisualElement.BackgroundColorProperty, "AccentColor");
 
             var adText = new FormattedString();
-            adText.Spans.Add(new Span { Text = (string)((IMarkupExtension)new TranslateService { Text = "Dialog_Text_Message141" }).ProvideValue(null) });
+            adText.Spans.Add(new Span { Text = (string)new TranslateService { Text = "Dialog_Text_Message141" }.ProvideValue(null) });
             adText.Spans.Add(new Span { Text = " " });
             var countSpan = new Span();
             countSpan.SetBinding(Span.TextProperty, new Binding("CountAdShow"));

@@ -76,7 +76,7 @@ namespace RadioTvModel.Views
 
                 // While playback is stopped the panel stays visible, and only the delayed hide is
                 // skipped.
-                if (isStopped != true)
+                if (!isStopped)
                 {
                     HideControls();
                 }
@@ -132,8 +132,7 @@ namespace RadioTvModel.Views
 
         protected override bool OnBackButtonPressed()
         {
-            var context = this.BindingContext as TvViewModel;
-            context.BackPageCommand.Execute(null);
+            (this.BindingContext as TvViewModel).BackPageCommand.Execute(null);
 
             // Returning true suppresses the default back navigation, so the view model's command
             // handles leaving the page.
@@ -142,7 +141,6 @@ namespace RadioTvModel.Views
 
         void LoadPage()
         {
-            PanelControl.Opacity = 0;
             PanelControl.Opacity = 0;
         }
 

@@ -18,19 +18,19 @@ namespace RadioTvModel.Views
         {
             InitializeComponent();
 
-            var radioPageViewModel = BindingContext as RadioTvsPageViewModel;
+            var viewModel = BindingContext as RadioTvsPageViewModel;
             // The header is captured before any change so it can be restored after a search ends;
             // once set to null it could not be rebuilt from the XAML.
             var oldHeader = collectionView.Header;
 
-            if (radioPageViewModel.Category == null)
+            if (viewModel.Category == null)
                 collectionView.Header = null;
 
             // The category banner is hidden while searching or with no category, and shown again
             // otherwise.
-            radioPageViewModel.SearchingEvent += (isSearching) =>{
+            viewModel.SearchingEvent += (isSearching) =>{
 
-                if (isSearching || radioPageViewModel.Category == null) {
+                if (isSearching || viewModel.Category == null) {
 
                     collectionView.Header = null;
                     return;
